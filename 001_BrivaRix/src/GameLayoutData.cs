@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal class GameLayoutData
+{
+    public GameLayoutData()
+    {
+
+    }
+}
