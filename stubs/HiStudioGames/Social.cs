@@ -1,0 +1,39 @@
+// Stand-ins for the maker's sign-in (Facebook) and consent (IP country) services, HiStudioGames.Social: a local
+// player logs in and out at once; the country look-up calls no address and answers from the setting
+// BRIVARIX_IP_IN_EU (an environment variable; "1" means in the EU, default not).
+using System;
+using UnityEngine;
+
+namespace HiStudioGames.Social
+{
+    public static class FacebookService
+    {
+        static FacebookService()
+        {
+            FrameRunner.Resetting += () => IsLoggedIn = false;
+        }
+
+        public static bool IsLoggedIn { get; private set; }
+        public static bool IsBusy => false;
+
+        public static void LogIn(Action<bool> onDone)
+        {
+            IsLoggedIn = true;
+            Debug.Log("Facebook: logged in as a local player");
+            onDone?.Invoke(true);
+        }
+
+        public static void LogOut(Action onDone)
+        {
+            IsLoggedIn = false;
+            Debug.Log("Facebook: logged out");
+            onDone?.Invoke();
+        }
+    }
+
+    public static class GdprService
+    {
+        public static void RequestIPCountry(Action<bool> onDone) =>
+            onDone?.Invoke(Environment.GetEnvironmentVariable("BRIVARIX_IP_IN_EU") == "1");
+    }
+}
