@@ -211,6 +211,16 @@ public class GuideController : Singleton<GuideController>
         }
     }
 
+    /// <summary>
+    /// Cells of the play view's explain widget: cards by id, other cells by -2 * id.
+    /// </summary>
+    private Dictionary<int, BrivaRix.CallaVikView.WordJumblePlaySDK.GuideCellController> explainItem = new Dictionary<int, BrivaRix.CallaVikView.WordJumblePlaySDK.GuideCellController>();
+
+    public void RegisterItem( int key, BrivaRix.CallaVikView.WordJumblePlaySDK.GuideCellController item )
+    {
+        explainItem[key] = item;
+    }
+
     public void RegisterPlayController( PlayController playController )
     {
         tempPlayController = playController;

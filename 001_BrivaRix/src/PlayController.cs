@@ -10,7 +10,7 @@ using BrivaRix.Language;
 using Newtonsoft.Json;
 using BrivaRix.UIFramework;
 using BrivaRix.Sound;
-using BrivaRix.CallaVik.WordJumblePlaySDK.JumblePlay;
+using static BrivaRix.CallaVik.WordJumblePlaySDK.JumblePlay;
 using BrivaRix.CallaVik.Controller;
 using BrivaRix.Analytics;
 using BrivaRix.CallaVik.WordJumblePlaySDK;

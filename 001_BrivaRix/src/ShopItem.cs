@@ -172,7 +172,7 @@ public class ShopItem : MonoBehaviour
     /// </summary>
     /// <param name="shopItemData"></param>
     /// <param name="isFirst"></param>
-    public void InitUI(ShopItemData shopItemData, bool isFirst)
+    public void InitUI(ShopItemData shopItemData, bool isFirst = false)
     {
         this.shopItemData = shopItemData;
         // Items that only remove ads and give no gold (Gold of 0 or less) use the ads-only layout;

@@ -44,12 +44,16 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             return (WordData) MemberwiseClone();
         }
 
+        /// <summary>
+        /// The view shows both cards of a hint pair alike, so SameHint is handed on as Hint.
+        /// </summary>
         public WordCellPlayData Copy()
         {
+            CardState shown = tempNowState == CardState.SameHint ? CardState.Hint : tempNowState;
             return new WordCellPlayData
             {
                 Id = Id, Pos = Pos, CellText = CellText, TouchEnable = TouchEnable,
-                NowCardState = tempNowState, BaseState = tempNowState, LastCardState = LastCardState,
+                NowCardState = shown, BaseState = shown, LastCardState = LastCardState,
                 IndexOfSameStateCardArray = IndexOfSameStateCardArray, SuperHintSortIndex = SuperHintSortIndex
             };
         }

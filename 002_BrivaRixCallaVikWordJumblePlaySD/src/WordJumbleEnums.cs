@@ -69,6 +69,25 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         /// 飞行状态
         /// </summary>
         Fly,
+
+        // The view's names for the states above.
+        ORIGIN = Normal,
+        CHOOSE = Choose,
+        ORIGINCORRECT = Hint,
+        SUPERHINT = SuperHint,
+        EXTRA = Extra,
+        LOCK = LockState,
+        FINISHCORRECT = FinishState,
+        Finish = FinishState,
+
+        // States of the view only; stored values above keep their numbers.
+        FINISHWRONG = Fly + 1,
+        BACKTRACE,
+        MOVE,
+        INVISUAL,
+        Hide,
+        Question,
+        Answer,
     }
 
     /// <summary>
@@ -88,5 +107,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         /// 使用过的额外
         /// </summary>
         Used,
+
+        NONE_EXTRA_STATE = None,
+
+        // Results of a swap for the view only.
+        EffectOnly = Used + 1,
+        Error,
     }
 }

@@ -74,7 +74,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
 
         ViewToCellMessage tempMessage;
         Vector2 moveOffsetScale = Vector2.zero;
-        public GuideCellController tempGuideCellController;
+        public global::GuideCellController tempGuideCellController;
 
         Tween moveTween = null;
         Tween scaleTween = null;

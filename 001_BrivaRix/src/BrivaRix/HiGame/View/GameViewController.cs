@@ -585,7 +585,7 @@ namespace BrivaRix.HiGame.View
             return false;
         }
 
-        public void ISetGdprOpen(bool isOpenGDPR, bool isSetGDPR)
+        public void ISetGdprOpen(bool isOpenGDPR, bool isSetGDPR = true)
         {
             gameController.SetGdprOpen(isOpenGDPR, isSetGDPR);
         }
