@@ -23,7 +23,7 @@ namespace BrivaRix.Host
     /// </summary>
     public class Driver
     {
-        private const float InputSettle = 0.1f;
+        private const float InputSettle = 0.5f;
 
         public bool Quitted { get; private set; }
 
@@ -113,6 +113,11 @@ namespace BrivaRix.Host
             {
                 return name + " takes no input";
             }
+            // A named item without a handler of its own is pressed where its button is.
+            if (!go.GetComponentsInParent<IPointerDownHandler>().Any() && !go.GetComponentsInParent<IPointerClickHandler>().Any())
+            {
+                go = go.GetComponentInChildren<Selectable>()?.gameObject ?? go;
+            }
             PointerEventData data = Pointer(ScreenPoint(go));
             GameObject down = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             data.pointerPress = down;
@@ -141,11 +146,12 @@ namespace BrivaRix.Host
                 Vector2 position = Vector2.Lerp(start, end, i / (float) steps);
                 data.delta = position - data.position;
                 data.position = position;
-                Send<IDragHandler>(from, data, (h, d) => h.OnDrag(d));
                 if (i == 1)
                 {
+                    // The pressed card stops taking rays, so the pointer leaves it at the first move.
                     Send<IPointerExitHandler>(from, data, (h, d) => h.OnPointerExit(d));
                 }
+                Send<IDragHandler>(from, data, (h, d) => h.OnDrag(d));
                 FrameRunner.Step();
             }
             data.pointerEnter = Send<IPointerEnterHandler>(to, data, (h, d) => h.OnPointerEnter(d));
@@ -295,11 +301,12 @@ namespace BrivaRix.Host
                 return;
             }
             Selectable control = t.GetComponent<Selectable>();
-            if (control != null && control.enabled)
+            if (control != null)
             {
                 string state = control is Toggle toggle ? (toggle.isOn ? " on" : " off") : string.Empty;
                 string input = control is InputField field ? " \"" + field.text + "\"" : Label(t);
-                text.AppendLine("  [" + t.name + "]" + state + input + (control.IsInteractable() ? string.Empty : " (disabled)"));
+                string name = t.parent != null && t.parent.GetComponent<Selectable>() == null && t.parent.GetComponents<MonoBehaviour>().Any(m => !(m is UIWindowBase)) ? t.parent.name + "/" + t.name : t.name;
+                text.AppendLine("  [" + name + "]" + state + input + (control.enabled && control.IsInteractable() ? string.Empty : " (disabled)"));
                 return;
             }
             if (t.GetComponent<IPointerDownHandler>() != null)

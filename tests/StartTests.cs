@@ -13,8 +13,8 @@ public class StartTests
         Assert.Contains("[LevelBtn]", screen);
         Assert.Contains("RewardCoinText: \"+200\"", screen);
         Assert.Contains("GoleCountTxt: \"300\"", screen);
-        Assert.Contains("[SettingsBtn]", screen);
-        Assert.Contains("[ShopBtn]", screen);
+        Assert.Contains("[TopTipsUI(Clone)/SettingsBtn]", screen);
+        Assert.Contains("[TopTipsUI(Clone)/ShopBtn]", screen);
         Assert.Empty(FrameRunner.Errors);
     }
 }

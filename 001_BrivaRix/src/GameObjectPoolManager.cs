@@ -39,6 +39,7 @@ public static class GameObjectPoolManager
         }
         GameObject obj = Object.Instantiate(template);
         obj.name = template.name;
+        obj.SetActive(true);
         templates[obj] = template;
         return obj;
     }

@@ -264,12 +264,15 @@ public class PlayController : IPlayController
 
     /// <summary>
     /// Two LevelInfo slots are kept: maxLevelInfo for the furthest unlocked level, which is saved
-    /// and resumed, and levelInfo for replaying an earlier level, which is never saved. The slot is
-    /// picked by comparing CurrentLevelId with maxLevelId on every call.
+    /// and resumed, and levelInfo for replaying an earlier level, which is never saved. A replay
+    /// keeps its slot until the next level loads, also once completing it made the next level
+    /// current.
     /// </summary>
+    private bool playingHistory;
+
     private LevelInfo GetLevelData()
     {
-        if (CurrentLevelId == maxLevelId)
+        if (CurrentLevelId == maxLevelId && !playingHistory)
         {
             if (maxLevelInfo == null)
             {
@@ -289,6 +292,7 @@ public class PlayController : IPlayController
 
     private void LoadNewLevel()
     {
+        playingHistory = CurrentLevelId != maxLevelId;
         if (CurrentLevelId == maxLevelId)
         {
             // A new LevelInfo is built when there is none yet or the stored one belongs to another
