@@ -66,7 +66,7 @@ public static class Game
     public static IEnumerable<CardItemController> Cards()
     {
         return UnityEngine.Object.FindObjectsOfType<CardItemController>()
-            .Where(c => c.transform.parent != null && c.transform.parent.name == "CardParent" && c.tempWordData != null);
+            .Where(c => c.transform.parent != null && (c.transform.parent.name == "CardParent" || c.transform.parent.name == "GameLayer") && c.tempWordData != null);
     }
 
     /// <summary>
