@@ -1,6 +1,9 @@
 // Stand-in for DOTween's settings and shortcut extensions (DOScale, DOMove, DOFade, ...), DOTween and DOVirtual.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
@@ -35,10 +38,10 @@ namespace DG.Tweening
         public static Sequence Sequence() => new Sequence();
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            new Tweener<float>(getter, setter, endValue, duration, Mathf.Lerp);
+            ShortcutExtensions.Make(null, getter, setter, endValue, duration);
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            new Tweener<Vector3>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+            ShortcutExtensions.Make(null, getter, setter, endValue, duration);
 
         public static int Kill(object targetOrId, bool complete = false)
         {
@@ -76,7 +79,7 @@ namespace DG.Tweening
         public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
         {
             float value = from;
-            Tweener<float> t = new Tweener<float>(() => value, v => { value = v; onVirtualUpdate(v); }, to, duration, Mathf.Lerp);
+            Tweener<float> t = ShortcutExtensions.Make<float>(null, () => value, v => { value = v; onVirtualUpdate(v); }, to, duration);
             t.SetStart(from);
             return t.SetEase(Ease.Linear);
         }
@@ -84,30 +87,17 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static Tweener Make(Object target, DOGetter<Vector3> get, DOSetter<Vector3> set, Vector3 end, float duration)
+        private static readonly Dictionary<Type, Delegate> Lerps = new Dictionary<Type, Delegate>
         {
-            Tweener t = new Tweener<Vector3>(get, set, end, duration, (a, b, k) => a + (b - a) * k);
-            t.target = target;
-            return t;
-        }
+            { typeof(float), (Func<float, float, float, float>) ((a, b, k) => a + (b - a) * k) },
+            { typeof(Vector2), (Func<Vector2, Vector2, float, Vector2>) ((a, b, k) => a + (b - a) * k) },
+            { typeof(Vector3), (Func<Vector3, Vector3, float, Vector3>) ((a, b, k) => a + (b - a) * k) },
+            { typeof(Color), (Func<Color, Color, float, Color>) ((a, b, k) => new Color(a.r + (b.r - a.r) * k, a.g + (b.g - a.g) * k, a.b + (b.b - a.b) * k, a.a + (b.a - a.a) * k)) },
+        };
 
-        private static Tweener Make(Object target, DOGetter<float> get, DOSetter<float> set, float end, float duration)
+        internal static Tweener<T> Make<T>(Object target, DOGetter<T> get, DOSetter<T> set, T end, float duration)
         {
-            Tweener t = new Tweener<float>(get, set, end, duration, (a, b, k) => a + (b - a) * k);
-            t.target = target;
-            return t;
-        }
-
-        private static Tweener Make(Object target, DOGetter<Color> get, DOSetter<Color> set, Color end, float duration)
-        {
-            Tweener t = new Tweener<Color>(get, set, end, duration, (a, b, k) => Color.Lerp(a, b, k));
-            t.target = target;
-            return t;
-        }
-
-        private static Tweener Make(Object target, DOGetter<Vector2> get, DOSetter<Vector2> set, Vector2 end, float duration)
-        {
-            Tweener t = new Tweener<Vector2>(get, set, end, duration, (a, b, k) => a + (b - a) * k);
+            Tweener<T> t = new Tweener<T>(get, set, end, duration, (Func<T, T, float, T>) Lerps[typeof(T)]);
             t.target = target;
             return t;
         }
