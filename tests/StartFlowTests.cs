@@ -20,4 +20,35 @@ public class StartFlowTests
         Assert.DoesNotContain("YourHelpIsNeededUI", Game.Start(keepSave: true, inEU: true).Screen());
         Assert.Empty(FrameRunner.Errors);
     }
+
+    [Fact]
+    public void FacebookConnectPaysTheRewardOnceAndHidesTheConnectButton()
+    {
+        Driver game = Game.Start();
+        game.Run("click ConnectBtn", "wait 2");
+        string screen = game.Screen();
+        Assert.Contains("GoleCountTxt: \"500\"", screen);
+        Assert.DoesNotContain("[ConnectBtn]", screen);
+
+        game.Run("click SettingsBtn", "wait 1", "click FacebookBtn", "click YesButton", "click FacebookBtn", "wait 2");
+        screen = game.Screen();
+        Assert.Contains("[FacebookBtn] \"Log out\"", screen);
+        Assert.Contains("GoleCountTxt: \"500\"", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void FacebookLogOutFromSettingsBringsBackTheConnectButton()
+    {
+        Driver game = Game.Start();
+        game.Run("click ConnectBtn", "wait 2", "click SettingsBtn", "wait 1", "click FacebookBtn", "click OutButton");
+        Assert.Contains("[FacebookBtn] \"Log out\"", game.Screen());
+
+        game.Run("click FacebookBtn", "click YesButton");
+        string screen = game.Screen();
+        Assert.DoesNotContain("FaceBookLoadingUI", screen);
+        Assert.Contains("[FacebookBtn] \"Connect\"", screen);
+        Assert.Contains("[ConnectBtn]", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
 }
