@@ -1,9 +1,22 @@
+using System;
 using BrivaRix.Host;
 using UnityEngine;
 using Xunit;
 
 public class StartFlowTests
 {
+    /// <summary>A start past the first chapter (level 4), today's daily reward taken or not.</summary>
+    private static Driver StartInChapter2(bool rewardTaken)
+    {
+        Game.Start();
+        PlayerPrefs.SetInt("MaxLevelId", 4);
+        if (rewardTaken)
+        {
+            PlayerPrefs.SetString("DailyRewardDate", DateTime.Now.ToString("yyyy-MM-dd"));
+        }
+        return Game.Start(keepSave: true);
+    }
+
     [Fact]
     public void ConsentPagesOpenOnlyInTheEuAndOnceAnsweredDoNotComeBack()
     {
@@ -49,6 +62,26 @@ public class StartFlowTests
         Assert.DoesNotContain("FaceBookLoadingUI", screen);
         Assert.Contains("[FacebookBtn] \"Connect\"", screen);
         Assert.Contains("[ConnectBtn]", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void SpecialOfferNotPaidStaysUsableAndCloses()
+    {
+        Driver game = StartInChapter2(rewardTaken: true);
+        string screen = game.Screen();
+        Assert.Contains("== SpecialOfferUI", screen);
+        Assert.Contains("DollarText: \"$1.99\"", screen);
+        Assert.Contains("GoldCoinText: \"600\"", screen);
+
+        game.Run("click PurchaseBtn", "click CloseBtn");
+        Assert.DoesNotContain("SpecialOfferUI", game.Screen());
+        game.Run("click RecommendBtn");
+        Assert.Contains("== SpecialOfferUI", game.Screen());
+        game.Run("click CloseBtn");
+        screen = game.Screen();
+        Assert.DoesNotContain("SpecialOfferUI", screen);
+        Assert.Contains("GoleCountTxt: \"300\"", screen);
         Assert.Empty(FrameRunner.Errors);
     }
 }
