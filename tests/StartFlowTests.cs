@@ -66,6 +66,24 @@ public class StartFlowTests
     }
 
     [Fact]
+    public void DailyRewardChestIsCreditedOnceThenTheOfferOpens()
+    {
+        Driver game = StartInChapter2(rewardTaken: false);
+        Assert.Contains("[ThirdToggle] off", game.Screen());
+        game.Run("click ThirdToggle", "wait 3");
+        Assert.Contains("GoldText: \"+100\"", game.Screen());
+        game.Run("click OkBtn", "click OkBtn", "wait 3");
+        string screen = game.Screen();
+        Assert.Contains("GoleCountTxt: \"400\"", screen);
+        Assert.Contains("== SpecialOfferUI", screen);
+
+        screen = Game.Start(keepSave: true).Screen();
+        Assert.DoesNotContain("DailyRewardSelectUI", screen);
+        Assert.Contains("GoleCountTxt: \"400\"", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
     public void SpecialOfferNotPaidStaysUsableAndCloses()
     {
         Driver game = StartInChapter2(rewardTaken: true);
