@@ -1,5 +1,6 @@
 using System;
 using BrivaRix.Host;
+using HiStudioGames.IAP;
 using UnityEngine;
 using Xunit;
 
@@ -100,6 +101,38 @@ public class StartFlowTests
         screen = game.Screen();
         Assert.DoesNotContain("SpecialOfferUI", screen);
         Assert.Contains("GoleCountTxt: \"300\"", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void ShopListsTheProductsAndANotPaidPurchaseKeepsItUsable()
+    {
+        Driver game = Game.Start();
+        game.Run("click ShopBtn", "wait 1");
+        string screen = game.Screen();
+        Assert.Contains("GoldCoinNumTxt: \"1200\"", screen);
+        Assert.Contains("[ShopItem/BuyBtn] \"$4.99\"", screen);
+        Assert.Contains("RecommendTxt: \"Popular\"", screen);
+        Assert.Contains("DiscountTxt: \"20%\\nOFF\"", screen);
+
+        game.Run("click ShopItem[2]/BuyBtn", "wait 2");
+        Assert.Contains("GoleCountTxt: \"300\"", game.Screen());
+        game.Run("click CloseBtn", "wait 1");
+        Assert.DoesNotContain("ShopUI", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void ShopPaidPurchaseAfterANotPaidOneCreditsTheCoinsAndHidesTheOnceOnlyItem()
+    {
+        Driver game = Game.Start();
+        game.Run("click ShopBtn", "wait 1", "click ShopItem[2]/BuyBtn");
+        IAPService.SetNextPurchasePaid();
+        game.Run("click ShopItem[4]/BuyBtn", "wait 2");
+        string screen = game.Screen();
+        Assert.Contains("GoleCountTxt: \"900\"", screen);
+        Assert.DoesNotContain("\"$1.99\"", screen);
+        Assert.Contains("[ShopItem/BuyBtn] \"$9.99\"", screen);
         Assert.Empty(FrameRunner.Errors);
     }
 }
