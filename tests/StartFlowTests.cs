@@ -135,4 +135,21 @@ public class StartFlowTests
         Assert.Contains("[ShopItem/BuyBtn] \"$9.99\"", screen);
         Assert.Empty(FrameRunner.Errors);
     }
+
+    [Fact]
+    public void RestoreShowsItsResultAndOkCloses()
+    {
+        Driver game = Game.Start();
+        game.Run("click SettingsBtn", "wait 1", "click RestoreBtn");
+        Assert.Contains("[FailedOkBtn]", game.Screen());
+        game.Run("click FailedOkBtn");
+        Assert.DoesNotContain("WaitUI", game.Screen());
+
+        IAPService.SetNextRestore(RestoreResult.Success);
+        game.Run("click RestoreBtn");
+        Assert.Contains("[SuccessOkBtn]", game.Screen());
+        game.Run("click SuccessOkBtn");
+        Assert.DoesNotContain("WaitUI", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
+    }
 }
