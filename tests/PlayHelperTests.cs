@@ -39,6 +39,7 @@ public class PlayHelperTests
         game.Run("click " + Hinted()[0], "click " + Hinted()[1], "wait 1.2", "click HintBtn");
         Assert.Empty(Hinted());
         Assert.Contains("GoleCountTxt: \"10\"", game.Screen());
+        Assert.Contains("== ShopUI", game.Screen());
     }
 
     [Fact]
