@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using BrivaRix.Host;
+using UnityEngine;
+using Xunit;
+
+public class SettingsMapTests
+{
+    /// <summary>What the game writes to standard output while the commands run.</summary>
+    private static string Log(Driver game, params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            game.Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void SettingsTogglesStaySwitchedOnTheNextStartAndTheVersionShows()
+    {
+        Driver game = Game.Start();
+        game.Run("click SettingsBtn", "wait 1");
+        string screen = game.Screen();
+        Assert.Contains("[MusicOpenBtn]", screen);
+        Assert.Contains("[SoundOpenBtn]", screen);
+        Assert.Contains("[NotificationOpenBtn]", screen);
+        Assert.Contains("VersionText: \"1.0.0\"", screen);
+
+        game.Run("click MusicOpenBtn", "click SoundOpenBtn", "click NotificationOpenBtn", "quit");
+        game = Game.Start(keepSave: true);
+        Assert.DoesNotContain("Audio: s_click", Log(game, "click SettingsBtn", "wait 1"));
+        screen = game.Screen();
+        Assert.Contains("[MusicMuteBtn]", screen);
+        Assert.Contains("[SoundMuteBtn]", screen);
+        Assert.Contains("[NotificationCloseBtn]", screen);
+        Assert.DoesNotContain("OpenBtn", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void SettingsLinksOpenTheirAddressesAndHomeLeavesTheLevel()
+    {
+        Driver game = Game.Start();
+        game.Run("click LevelBtn", "wait 1", "click SettingsBtn", "wait 1");
+        string log = Log(game, "click PrivacyPolicyBtn", "click ManageMyDataBtn");
+        Assert.Contains("OpenURL: https://www.brivarix.example/privacy", log);
+        Assert.Contains("== OprStrpoUI", game.Screen());
+
+        log = Log(game, "click YourAdChoicesBtn", "click NetWorkBtn", "click ClostBtn", "click EmailUSBtn", "click RateBtn", "click HelpBtn");
+        Assert.Contains("OpenURL: http://www.youradchoices.com", log);
+        Assert.Contains("OpenURL: http://www.networkadvertising.org", log);
+        Assert.Contains("OpenURL: mailto:support@brivarix.example", log);
+        Assert.Contains("Contact us", log);
+        Assert.Contains("OpenURL: https://www.brivarix.example/store", log);
+        string screen = game.Screen();
+        Assert.DoesNotContain("OprStrpoUI", screen);
+        Assert.EndsWith("[BackDoorBtn]", screen);
+
+        game.Run("click HomeBtn", "wait 1");
+        screen = game.Screen();
+        Assert.StartsWith("== StartUI", screen);
+        Assert.DoesNotContain("SettingsUI", screen);
+        Assert.DoesNotContain("PlayUI", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
+}
