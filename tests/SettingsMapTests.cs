@@ -71,4 +71,40 @@ public class SettingsMapTests
         Assert.DoesNotContain("PlayUI", screen);
         Assert.Empty(FrameRunner.Errors);
     }
+
+    [Fact]
+    public void BackDoorOpensAfterThirtyTapsWithThePasswordAndRunsItsCommands()
+    {
+        Driver game = Game.Start();
+        game.Run("click SettingsBtn", "wait 1");
+        for (int i = 0; i < 29; i++)
+        {
+            game.Run("click BackDoorBtn");
+        }
+        Assert.Null(Driver.Find("PasswordInfd"));
+        game.Run("click BackDoorBtn", "type PasswordInfd letmein", "click LoginBtn");
+        Assert.Null(Driver.Find("CommandInfd"));
+
+        game.Run("type PasswordInfd brivarix", "click LoginBtn");
+        string log = Log(game, "type CommandInfd addcoin", "type ParamInfd 100", "click ExecuteBtn",
+            "type CommandInfd gotolevel", "type ParamInfd 2", "click ExecuteBtn",
+            "type CommandInfd showbannert", "click ExecuteBtn", "type CommandInfd showbannerb", "click ExecuteBtn",
+            "type CommandInfd hidebanner", "click ExecuteBtn");
+        Assert.Contains("Ads: banner shown at Top", log);
+        Assert.Contains("Ads: banner shown at Bottom", log);
+        Assert.Contains("Ads: banner hidden", log);
+        foreach (string command in new[] { "addcoin 100", "gotolevel 2", "showbannert 2", "showbannerb 2", "hidebanner 2" })
+        {
+            Assert.Contains("Backdoor: " + command, log);
+        }
+
+        game.Run("click BackDoorUI(Clone)/CloseBtn", "click MaskBtn", "wait 1");
+        Assert.Null(Driver.Find("CommandInfd"));
+        string screen = game.Screen();
+        Assert.Contains("GoleCountTxt: \"400\"", screen);
+        Assert.Contains("CurrentLevelTxt: \"Level 3\"", screen);
+        game.Run("click LevelBtn", "wait 1");
+        Assert.Contains("CurrentLevelTxt: \"Level 3\"", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
+    }
 }
