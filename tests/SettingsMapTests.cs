@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using BrivaRix.Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SettingsMapTests
@@ -22,6 +24,33 @@ public class SettingsMapTests
         }
         return log.ToString();
     }
+
+    /// <summary>Opens the back door from the settings over the current screen: thirty taps and the password.</summary>
+    private static void OpenBackDoor(Driver game)
+    {
+        game.Run("click SettingsBtn", "wait 1");
+        for (int i = 0; i < 30; i++)
+        {
+            game.Run("click BackDoorBtn");
+        }
+        game.Run("type PasswordInfd brivarix", "click LoginBtn");
+    }
+
+    /// <summary>Runs one back-door command and closes the back door and the settings again.</summary>
+    private static void BackDoor(Driver game, string command, string value)
+    {
+        OpenBackDoor(game);
+        game.Run("type CommandInfd " + command, "type ParamInfd " + value, "click ExecuteBtn", "click BackDoorUI(Clone)/CloseBtn", "click MaskBtn", "wait 1");
+    }
+
+    /// <summary>The art of a map slot: the passed or the current stage.</summary>
+    private static string Stage(int level) => Driver.Find("PackItem" + level + "/HasPassedBtn").GetComponent<Image>().sprite.name;
+
+    /// <summary>How far a map slot lies from the middle of the map's view, in screen units.</summary>
+    private static float FromViewCentre(string slot) => (Driver.Find(slot).transform.position.y - Driver.Find("Viewport").transform.position.y) * 100;
+
+    /// <summary>The chapter art behind the map.</summary>
+    private static string Background() => Driver.Find("BgPanle").GetComponentsInChildren<PackBg>().Single().PackBgResouseId;
 
     [Fact]
     public void SettingsTogglesStaySwitchedOnTheNextStartAndTheVersionShows()
@@ -105,6 +134,37 @@ public class SettingsMapTests
         Assert.Contains("CurrentLevelTxt: \"Level 3\"", screen);
         game.Run("click LevelBtn", "wait 1");
         Assert.Contains("CurrentLevelTxt: \"Level 3\"", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    [Fact]
+    public void MapMarksTheLevelsLocatesMyLevelWithItsChapterBackgroundAndPlaysAnUnlockedLevel()
+    {
+        Driver game = Game.Start();
+        BackDoor(game, "gotolevel", "2");
+        game.Run("click LevelBtn", "wait 1", "click TopTipsUI/MapBtn", "wait 3");
+        string[] lines = game.Screen().Split('\n').Select(l => l.Trim()).ToArray();
+        for (int level = 1; level <= 3; level++)
+        {
+            Assert.Contains("[PackItem" + level + "/HasPassedBtn] \"" + level + "\"", lines);
+        }
+        for (int level = 4; level <= 6; level++)
+        {
+            Assert.Contains("[PackItem" + level + "/HasPassedBtn] \"" + level + "\" (disabled)", lines);
+        }
+        Assert.EndsWith("MapUI_PassedStage", Stage(2));
+        Assert.EndsWith("MapUI_CurrentStage", Stage(3));
+        Assert.InRange(FromViewCentre("PackItem3"), -1, 1);
+        Assert.Equal("PlayUI_Bg_01", Background());
+
+        BackDoor(game, "gotolevel", "4");
+        Assert.InRange(FromViewCentre("PackItem5"), 100, 200);
+        game.Run("click LocateBtn", "wait 3");
+        Assert.InRange(FromViewCentre("PackItem5"), -1, 1);
+        Assert.Equal("PlayUI_Bg_02", Background());
+
+        game.Run("click PackItem2", "wait 1");
+        Assert.Contains("CurrentLevelTxt: \"Level 2\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);
     }
 }

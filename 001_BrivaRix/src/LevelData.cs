@@ -32,10 +32,12 @@ public class RewardItem
 
 /// <summary>
 /// 数据的层级：字母关卡、单词、多词
+/// Ordered as the packs, chapters and levels use them; a map slot that holds no level keeps the first and plays
+/// nothing when tapped.
 /// </summary>
 public enum LevelDataDegreeType
 {
-    Letter,
-    SingleWord,
     MultiWord,
+    SingleWord,
+    Letter,
 }

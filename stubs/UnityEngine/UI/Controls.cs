@@ -339,12 +339,17 @@ namespace UnityEngine.UI
 
         private RectTransform ViewRect => m_Viewport != null ? m_Viewport : transform as RectTransform;
 
-        private float Overflow => m_Content == null ? 0 : Math.Max(0, m_Content.rect.height - ViewRect.rect.height);
+        private float Hidden => m_Content == null ? 0 : m_Content.rect.height - ViewRect.rect.height;
+
+        private float Overflow => Math.Max(0, Hidden);
+
+        // How far the content's bottom edge lies below the viewport's, whatever the content's anchors and pivot.
+        private float BelowBottom => ViewRect.rect.yMin - ViewRect.InverseTransformPoint(m_Content.TransformPoint(new Vector3(0, m_Content.rect.yMin, 0))).y;
 
         // 1 is the top of the content, 0 its bottom.
         public float verticalNormalizedPosition
         {
-            get { return Overflow <= 0 ? 1f : 1f - m_Content.anchoredPosition.y / Overflow; }
+            get { return Overflow <= 0 ? 1f : BelowBottom / Overflow; }
             set { SetVertical(value, true); }
         }
 
@@ -363,7 +368,7 @@ namespace UnityEngine.UI
                 return;
             }
             Vector2 p = m_Content.anchoredPosition;
-            m_Content.anchoredPosition = new Vector2(p.x, (1f - value) * Overflow);
+            m_Content.anchoredPosition = new Vector2(p.x, p.y + BelowBottom - value * Hidden);
             if (updateScrollbar)
             {
                 m_VerticalScrollbar?.SetValueWithoutNotify(value);
