@@ -167,4 +167,26 @@ public class SettingsMapTests
         Assert.Contains("CurrentLevelTxt: \"Level 2\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);
     }
+
+    [Fact]
+    public void AfterTheLastLevelNextShowsComingSoonWhoseOkGoesToTheMapWithTheComingSoonSlot()
+    {
+        Driver game = Game.Start();
+        BackDoor(game, "gotolevel", "5");
+        game.Run("click LevelBtn", "wait 1");
+        game.Solve(JumbleConfigMgr.Instance.GetLevel(6).Words);
+        game.Run("wait 12", "click NextBtn", "wait 1");
+        Assert.EndsWith("== ComingSoonUI\n  [BtnOk]", game.Screen());
+
+        game.Run("click BtnOk", "wait 3");
+        string screen = game.Screen();
+        Assert.StartsWith("== PackUI", screen);
+        Assert.Contains("[PackItem6/HasPassedBtn] \"6\"\n", screen);
+        Assert.Contains("[PackItem301/HasPassedBtn] \"301\"\n", screen);
+        game.Run("click PackItem301", "wait 1");
+        screen = game.Screen();
+        Assert.EndsWith("== ComingSoonUI\n  [BtnOk]", screen);
+        Assert.DoesNotContain("PlayUI", screen);
+        Assert.Empty(FrameRunner.Errors);
+    }
 }
