@@ -189,4 +189,38 @@ public class SettingsMapTests
         Assert.DoesNotContain("PlayUI", screen);
         Assert.Empty(FrameRunner.Errors);
     }
+
+    [Fact]
+    public void RateAfterLevel2CreditsItsCoinsThenThanksForFiveStarsOrFeedbackBelow()
+    {
+        foreach (int stars in new[] { 5, 3 })
+        {
+            Driver game = Game.Start();
+            BackDoor(game, "gotolevel", "1");
+            game.Run("click LevelBtn", "wait 1");
+            game.Solve(JumbleConfigMgr.Instance.GetLevel(2).Words);
+            game.Run("wait 12");
+            Assert.Contains("== RateUI\n  [RateStar/Star1]", game.Screen());
+            Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
+
+            game.Run("click Star" + stars, "click OkBtn", "wait 3");
+            string screen = game.Screen();
+            Assert.Contains("LuckText: \"Here are 50 coins!\"", screen);
+            Assert.Contains("CoinText: \"360\"", screen);
+            Assert.Contains("GoleCountTxt: \"360\"", screen);
+
+            game.Run("click OkBtn");
+            if (stars == 5)
+            {
+                Assert.Contains("OpenURL: https://www.brivarix.example/store", Log(game, "click RateBtn", "wait 1"));
+                Assert.DoesNotContain("RateUI", game.Screen());
+            }
+            else
+            {
+                Assert.Contains("OpenURL: mailto:support@brivarix.example", Log(game, "click ContactUsBtn"));
+                Assert.EndsWith("== RateUI\n  [RateContactUs/ContactUsBtn]\n  [RateContactUs/CloseBtn]", game.Screen());
+            }
+            Assert.Empty(FrameRunner.Errors);
+        }
+    }
 }
