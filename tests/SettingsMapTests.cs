@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using BrivaRix.Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -134,6 +136,35 @@ public class SettingsMapTests
         Assert.Contains("CurrentLevelTxt: \"Level 3\"", screen);
         game.Run("click LevelBtn", "wait 1");
         Assert.Contains("CurrentLevelTxt: \"Level 3\"", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
+    }
+
+    /// <summary>The buttons of the top bar on the screen, top to bottom.</summary>
+    private static string[] BarButtons(Driver game) =>
+        Regex.Matches(game.Screen(), @"\[TopTipsUI(?:\(Clone\))?/(\w+)\]").Select(m => m.Groups[1].Value).ToArray();
+
+    [Fact]
+    public void TopBarShowsLevelAndCoinsCountsAddedCoinsUpAndOffersEachScreensButtons()
+    {
+        Driver game = Game.Start();
+        Assert.Equal(new[] { "SettingsBtn", "ShopBtn" }, BarButtons(game));
+        game.Run("click LevelBtn", "wait 1");
+        Assert.Equal(new[] { "SettingsBtn", "MapBtn", "ShopBtn" }, BarButtons(game));
+
+        game.Solve(JumbleConfigMgr.Instance.GetLevel(1).Words);
+        List<int> shown = new List<int>();
+        for (int i = 0; i < 240; i++)
+        {
+            game.Run("wait 0.05");
+            shown.Add(int.Parse(Regex.Match(game.Screen(), "GoleCountTxt: \"(\\d+)\"").Groups[1].Value));
+        }
+        Assert.Equal(300, shown.First());
+        Assert.Contains(shown, coins => coins > 300 && coins < 310);
+        Assert.Equal(310, shown.Last());
+
+        game.Run("click NextBtn", "wait 1", "click MapBtn", "wait 1");
+        Assert.Equal(new[] { "SettingsBtn", "HomeBtn", "ShopBtn" }, BarButtons(game));
+        Assert.Contains("CurrentLevelTxt: \"Level 2\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);
     }
 
