@@ -27,23 +27,21 @@ public class SettingsMapTests
         return log.ToString();
     }
 
-    /// <summary>Opens the back door from the settings over the current screen: thirty taps and the password.</summary>
-    private static void OpenBackDoor(Driver game)
+    /// <summary>Runs one back-door command from the settings over the current screen, and closes both again.</summary>
+    private static void BackDoor(Driver game, string command, string value)
     {
         game.Run("click SettingsBtn", "wait 1");
         for (int i = 0; i < 30; i++)
         {
             game.Run("click BackDoorBtn");
         }
-        game.Run("type PasswordInfd brivarix", "click LoginBtn");
+        game.Run("type PasswordInfd brivarix", "click LoginBtn", "type CommandInfd " + command, "type ParamInfd " + value, "click ExecuteBtn",
+            "click BackDoorUI(Clone)/CloseBtn", "click MaskBtn", "wait 1");
     }
 
-    /// <summary>Runs one back-door command and closes the back door and the settings again.</summary>
-    private static void BackDoor(Driver game, string command, string value)
-    {
-        OpenBackDoor(game);
-        game.Run("type CommandInfd " + command, "type ParamInfd " + value, "click ExecuteBtn", "click BackDoorUI(Clone)/CloseBtn", "click MaskBtn", "wait 1");
-    }
+    /// <summary>The buttons of the top bar on the screen, top to bottom.</summary>
+    private static string[] BarButtons(Driver game) =>
+        Regex.Matches(game.Screen(), @"\[TopTipsUI(?:\(Clone\))?/(\w+)\]").Select(m => m.Groups[1].Value).ToArray();
 
     /// <summary>The art of a map slot: the passed or the current stage.</summary>
     private static string Stage(int level) => Driver.Find("PackItem" + level + "/HasPassedBtn").GetComponent<Image>().sprite.name;
@@ -138,10 +136,6 @@ public class SettingsMapTests
         Assert.Contains("CurrentLevelTxt: \"Level 3\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);
     }
-
-    /// <summary>The buttons of the top bar on the screen, top to bottom.</summary>
-    private static string[] BarButtons(Driver game) =>
-        Regex.Matches(game.Screen(), @"\[TopTipsUI(?:\(Clone\))?/(\w+)\]").Select(m => m.Groups[1].Value).ToArray();
 
     [Fact]
     public void TopBarShowsLevelAndCoinsCountsAddedCoinsUpAndOffersEachScreensButtons()
