@@ -91,7 +91,7 @@ public class SettingsMapTests
         Assert.Contains("OpenURL: https://www.brivarix.example/store", log);
         string screen = game.Screen();
         Assert.DoesNotContain("OprStrpoUI", screen);
-        Assert.EndsWith("[BackDoorBtn]", screen);
+        Assert.True(screen.IndexOf("== SettingsUI") > screen.IndexOf("== PlayUI"));
 
         game.Run("click HomeBtn", "wait 1");
         screen = game.Screen();
