@@ -97,21 +97,12 @@ namespace BrivaRix.Host
             return null;
         }
 
-        private static bool BlocksPointer(GameObject go)
-        {
-            return go.GetComponentsInParent<CanvasGroup>().Any(g => g.enabled && !g.blocksRaycasts);
-        }
-
         private string Click(string name)
         {
             GameObject go = Find(name);
             if (go == null)
             {
                 return "no " + name;
-            }
-            if (BlocksPointer(go))
-            {
-                return name + " takes no input";
             }
             // A named item without a handler of its own is pressed where its button is.
             if (!go.GetComponentsInParent<IPointerDownHandler>().Any() && !go.GetComponentsInParent<IPointerClickHandler>().Any())
@@ -139,7 +130,6 @@ namespace BrivaRix.Host
             PointerEventData data = Pointer(start);
             data.pointerPress = Send<IPointerDownHandler>(from, data, (h, d) => h.OnPointerDown(d));
             data.dragging = true;
-            Send<IBeginDragHandler>(from, data, (h, d) => h.OnBeginDrag(d));
             const int steps = 5;
             for (int i = 1; i <= steps; i++)
             {
@@ -156,7 +146,6 @@ namespace BrivaRix.Host
             }
             data.pointerEnter = Send<IPointerEnterHandler>(to, data, (h, d) => h.OnPointerEnter(d));
             Send<IPointerUpHandler>(from, data, (h, d) => h.OnPointerUp(d));
-            Send<IEndDragHandler>(from, data, (h, d) => h.OnEndDrag(d));
             return string.Empty;
         }
 
@@ -167,7 +156,7 @@ namespace BrivaRix.Host
             {
                 return "no input field " + name;
             }
-            field.Type(text);
+            field.text = text;
             return string.Empty;
         }
 
@@ -306,7 +295,7 @@ namespace BrivaRix.Host
                 string state = control is Toggle toggle ? (toggle.isOn ? " on" : " off") : string.Empty;
                 string input = control is InputField field ? " \"" + field.text + "\"" : Label(t);
                 string name = t.parent != null && t.parent.GetComponent<Selectable>() == null && t.parent.GetComponents<MonoBehaviour>().Any(m => !(m is UIWindowBase)) ? t.parent.name + "/" + t.name : t.name;
-                text.AppendLine("  [" + name + "]" + state + input + (control.enabled && control.IsInteractable() ? string.Empty : " (disabled)"));
+                text.AppendLine("  [" + name + "]" + state + input + (control.enabled ? string.Empty : " (disabled)"));
                 return;
             }
             if (t.GetComponent<IPointerDownHandler>() != null)

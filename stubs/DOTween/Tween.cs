@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens advance with the FrameRunner's simulated time, reach their end value
-// and then call OnComplete; sequences, delays, loops, Kill and Complete work as in DOTween. A tween whose target
-// has been destroyed is killed quietly (DOTween's safe mode). Easing follows the usual curves.
+// and then call OnComplete; sequences, delays and Kill work as in DOTween. A tween whose target has been destroyed
+// is killed quietly (DOTween's safe mode). Easing follows the usual curves.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,43 +49,23 @@ namespace DG.Tweening
         InOutBounce,
     }
 
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
-        Incremental,
-    }
-
     public abstract class Tween
     {
         internal float duration;
         internal float delay;
         private float delayElapsed;
-        internal float elapsed;
-        internal int loops = 1;
-        internal LoopType loopType;
-        private int completedLoops;
+        private float elapsed;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve curve;
-        internal bool autoKill = true;
-        internal bool playing = true;
         internal bool active = true;
         internal bool started;
-        internal bool inSequence;
         internal UnityEngine.Object target;
-        internal TweenCallback onComplete, onUpdate, onStart, onKill, onStepComplete, onPlay;
-        public object id;
+        internal TweenCallback onComplete;
 
         internal Tween()
         {
             TweenManager.Add(this);
         }
-
-        public bool IsActive() => active;
-        public bool IsPlaying() => active && playing;
-        public bool IsComplete() => !active || completedLoops >= loops && loops >= 0;
-        public float Duration(bool includeLoops = true) => duration;
-        public float Elapsed(bool includeLoops = true) => elapsed;
 
         public void Kill(bool complete = false)
         {
@@ -95,54 +75,21 @@ namespace DG.Tweening
             }
             if (complete)
             {
-                Complete();
-                if (!active)
-                {
-                    return;
-                }
+                Finish();
             }
             active = false;
             TweenManager.Remove(this);
-            Call(onKill);
-        }
-
-        public void Play() => playing = true;
-        public void Pause() => playing = false;
-        public void PlayForward() => playing = true;
-        public void TogglePause() => playing = !playing;
-
-        public void Restart(bool includeDelay = true)
-        {
-            elapsed = 0;
-            delayElapsed = includeDelay ? 0 : delay;
-            completedLoops = 0;
-            started = false;
-            playing = true;
-        }
-
-        /// <summary>Goes to the end at once and calls OnComplete.</summary>
-        public void Complete()
-        {
-            if (!active)
-            {
-                return;
-            }
-            if (!started)
-            {
-                Begin();
-            }
-            Apply(1f, true);
-            Finish();
         }
 
         internal void Begin()
         {
             started = true;
             Startup();
-            Call(onStart);
         }
 
-        /// <summary>Advances by dt; false once the tween has finished.</summary>
+        /// <summary>
+        /// Advances by dt; false once the tween has finished.
+        /// </summary>
         internal bool Advance(float dt)
         {
             if (!active)
@@ -153,10 +100,6 @@ namespace DG.Tweening
             {
                 Kill();
                 return false;
-            }
-            if (!playing)
-            {
-                return true;
             }
             if (delayElapsed < delay)
             {
@@ -172,53 +115,29 @@ namespace DG.Tweening
                 Begin();
             }
             elapsed += dt;
-            while (active && elapsed >= duration - 1e-5f)
+            if (elapsed >= duration - 1e-5f)
             {
-                Apply(1f, loopType != LoopType.Yoyo || completedLoops % 2 == 0);
-                completedLoops++;
-                Call(onStepComplete);
-                if (loops >= 0 && completedLoops >= loops)
-                {
-                    Finish();
-                    return false;
-                }
-                elapsed -= duration;
-                if (loopType == LoopType.Restart)
-                {
-                    Rewind();
-                }
-                if (duration <= 0)
-                {
-                    break;
-                }
+                Finish();
+                Kill();
+                return false;
             }
-            if (active)
-            {
-                float t = duration <= 0 ? 1f : elapsed / duration;
-                bool forward = loopType != LoopType.Yoyo || completedLoops % 2 == 0;
-                Apply(forward ? t : 1f - t, forward);
-                Call(onUpdate);
-            }
-            return active;
+            Apply(elapsed / duration);
+            return true;
         }
 
         private void Finish()
         {
-            completedLoops = Math.Max(completedLoops, loops);
+            if (!started)
+            {
+                Begin();
+            }
+            Apply(1f);
             Call(onComplete);
-            if (autoKill)
-            {
-                Kill();
-            }
-            else
-            {
-                playing = false;
-            }
         }
 
         internal float Eased(float t) => curve != null ? curve.Evaluate(t) : Easing.Evaluate(ease, t);
 
-        internal void Call(TweenCallback callback)
+        internal static void Call(TweenCallback callback)
         {
             if (callback == null)
             {
@@ -234,15 +153,15 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Takes the start values.</summary>
+        /// <summary>
+        /// Takes the start values.
+        /// </summary>
         internal abstract void Startup();
 
-        /// <summary>Sets the values for the (uneased) position t in 0..1.</summary>
-        internal abstract void Apply(float t, bool forward);
-
-        internal virtual void Rewind()
-        {
-        }
+        /// <summary>
+        /// Sets the values for the (uneased) position t in 0..1.
+        /// </summary>
+        internal abstract void Apply(float t);
     }
 
     public abstract class Tweener : Tween
@@ -281,7 +200,7 @@ namespace DG.Tweening
             }
         }
 
-        internal override void Apply(float t, bool forward)
+        internal override void Apply(float t)
         {
             setter(t >= 1f ? endValue : lerp(startValue, endValue, Eased(t)));
         }
@@ -307,13 +226,9 @@ namespace DG.Tweening
 
         private Sequence Insert(float at, Tween t)
         {
-            if (t != null)
-            {
-                TweenManager.Remove(t);
-                t.inSequence = true;
-                entries.Add(new Entry { at = at, tween = t });
-                duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops));
-            }
+            TweenManager.Remove(t);
+            entries.Add(new Entry { at = at, tween = t });
+            duration = Math.Max(duration, at + t.delay + t.duration);
             return this;
         }
 
@@ -325,32 +240,8 @@ namespace DG.Tweening
 
         public Sequence Join(Tween t) => Insert(lastStart, t);
 
-        public Sequence Insert(float atPosition, Tween t, bool unused = false) => Insert(atPosition, t);
-
-        public Sequence Prepend(Tween t)
-        {
-            float shift = t.delay + t.duration;
-            foreach (Entry e in entries)
-            {
-                e.at += shift;
-            }
-            duration += shift;
-            lastStart = 0;
-            return Insert(0, t);
-        }
-
         public Sequence AppendInterval(float interval)
         {
-            duration += interval;
-            return this;
-        }
-
-        public Sequence PrependInterval(float interval)
-        {
-            foreach (Entry e in entries)
-            {
-                e.at += interval;
-            }
             duration += interval;
             return this;
         }
@@ -361,18 +252,11 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            entries.Add(new Entry { at = atPosition, callback = callback });
-            duration = Math.Max(duration, atPosition);
-            return this;
-        }
-
         internal override void Startup()
         {
         }
 
-        internal override void Apply(float t, bool forward)
+        internal override void Apply(float t)
         {
             float now = t * duration;
             foreach (Entry e in entries.ToList())
@@ -388,14 +272,10 @@ namespace DG.Tweening
                     continue;
                 }
                 Tween tw = e.tween;
-                if (!tw.active)
-                {
-                    e.done = true;
-                    continue;
-                }
                 float local = now - e.at - tw.delay;
-                if (local < 0)
+                if (!tw.active || local < 0)
                 {
+                    e.done = !tw.active;
                     continue;
                 }
                 if (!tw.started)
@@ -405,25 +285,12 @@ namespace DG.Tweening
                 if (local >= tw.duration - 1e-5f || t >= 1f)
                 {
                     e.done = true;
-                    tw.Apply(1f, true);
-                    tw.Call(tw.onComplete);
+                    tw.Apply(1f);
+                    Call(tw.onComplete);
                 }
                 else
                 {
-                    tw.Apply(local / tw.duration, true);
-                    tw.Call(tw.onUpdate);
-                }
-            }
-        }
-
-        internal override void Rewind()
-        {
-            foreach (Entry e in entries)
-            {
-                e.done = false;
-                if (e.tween != null)
-                {
-                    e.tween.started = false;
+                    tw.Apply(local / tw.duration);
                 }
             }
         }
@@ -434,14 +301,13 @@ namespace DG.Tweening
         internal Interval(float duration)
         {
             this.duration = duration;
-            ease = Ease.Linear;
         }
 
         internal override void Startup()
         {
         }
 
-        internal override void Apply(float t, bool forward)
+        internal override void Apply(float t)
         {
         }
     }
@@ -458,7 +324,6 @@ namespace DG.Tweening
 
         internal static void Add(Tween t) => tweens.Add(t);
         internal static void Remove(Tween t) => tweens.Remove(t);
-        internal static IEnumerable<Tween> All => tweens.ToList();
 
         private static void Update(float dt)
         {

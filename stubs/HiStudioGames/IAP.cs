@@ -16,7 +16,6 @@ namespace HiStudioGames.IAP
 
     public class RestoreData
     {
-        public string[] ProductIds = new string[0];
     }
 
     /// <summary>A store product as the game lists it.</summary>

@@ -8,24 +8,16 @@ namespace HiStudioGames.Social
 {
     public static class FacebookService
     {
-        static FacebookService()
-        {
-            FrameRunner.Resetting += () => IsLoggedIn = false;
-        }
-
-        public static bool IsLoggedIn { get; private set; }
         public static bool IsBusy => false;
 
         public static void LogIn(Action<bool> onDone)
         {
-            IsLoggedIn = true;
             Debug.Log("Facebook: logged in as a local player");
             onDone?.Invoke(true);
         }
 
         public static void LogOut(Action onDone)
         {
-            IsLoggedIn = false;
             Debug.Log("Facebook: logged out");
             onDone?.Invoke();
         }

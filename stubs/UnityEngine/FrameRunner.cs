@@ -1,5 +1,5 @@
 // Part of the Unity stand-in, not a Unity API: the frame loop over SIMULATED time. The start and the tests call Step,
-// Run or RunUntil; each frame runs, in Unity's order, what await posted back, Start, FixedUpdate, Update, Invoke,
+// or Run; each frame runs, in Unity's order, what await posted back, Start, FixedUpdate, Update, Invoke,
 // coroutines, tweens, LateUpdate, end-of-frame coroutines and the deferred Destroy calls.
 using System;
 using System.Collections;
@@ -34,7 +34,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string method;
             internal float at;
-            internal float repeat;
         }
 
         /// <summary>Brings await continuations back to the frame, and counts running async void methods.</summary>
@@ -111,7 +110,6 @@ namespace UnityEngine
             Errors.Clear();
             Now = 0;
             FrameCount = 0;
-            Time.timeScale = 1f;
             context = new FrameContext();
             Resetting?.Invoke();
             Install();
@@ -130,20 +128,6 @@ namespace UnityEngine
             {
                 Step();
             }
-        }
-
-        /// <summary>Runs frames until the condition holds; false if it did not within maxSeconds.</summary>
-        public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
-        {
-            for (float t = 0; t < maxSeconds; t += DeltaTime)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                Step();
-            }
-            return condition();
         }
 
         public static void Step()
@@ -177,7 +161,7 @@ namespace UnityEngine
             Broadcast("Update");
             RunInvokes();
             ResumeRoutines(false);
-            Tick?.Invoke(DeltaTime * Time.timeScale);
+            Tick?.Invoke(DeltaTime);
             Broadcast("LateUpdate");
             ResumeRoutines(true);
             RunPosted();
@@ -189,13 +173,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends OnApplicationPause to every active script.</summary>
-        public static void Pause(bool paused) => SendAll("OnApplicationPause", paused);
-
         /// <summary>Sends OnApplicationQuit to every active script.</summary>
-        public static void Quit() => SendAll("OnApplicationQuit", null);
-
-        private static void SendAll(string message, object arg)
+        public static void Quit()
         {
             foreach (GameObject go in Scene.AllObjects().Where(g => g.activeInHierarchy).ToList())
             {
@@ -203,7 +182,7 @@ namespace UnityEngine
                 {
                     if (mb.enabled)
                     {
-                        LifeCycle.Send(mb, message, arg);
+                        LifeCycle.Send(mb, "OnApplicationQuit");
                     }
                 }
             }
@@ -330,9 +309,6 @@ namespace UnityEngine
                     case WaitForSeconds w:
                         r.resumeAt = Now + w.seconds;
                         return;
-                    case WaitForSecondsRealtime w:
-                        r.resumeAt = Now + w.seconds;
-                        return;
                     case WaitForEndOfFrame _:
                         r.endOfFrame = true;
                         return;
@@ -399,22 +375,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator e)
-        {
-            foreach (Routine r in routines.Where(r => r.owner == owner && r.root == e).ToList())
-            {
-                Finish(r);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (Routine r in routines.Where(r => r.owner == owner && r.methodName == methodName).ToList())
-            {
-                Finish(r);
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Routine r in routines.Where(r => ReferenceEquals(r.owner, owner)).ToList())
@@ -427,17 +387,15 @@ namespace UnityEngine
 
         #region Invoke
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Now + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Now + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
         private static void RunInvokes()
         {
@@ -447,14 +405,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (entry.repeat > 0)
-                {
-                    entry.at += entry.repeat;
-                }
-                else
-                {
-                    invokes.Remove(entry);
-                }
+                invokes.Remove(entry);
                 if (!entry.owner.destroyed)
                 {
                     LifeCycle.Send(entry.owner, entry.method);
@@ -500,7 +451,7 @@ namespace UnityEngine
                         {
                             LifeCycle.Send(mb, "OnDestroy");
                         }
-                        CancelInvoke(mb, null);
+                        CancelInvoke(mb);
                     }
                     c.gameObject.components.Remove(c);
                     c.destroyed = true;
@@ -527,7 +478,7 @@ namespace UnityEngine
                         LifeCycle.Send(mb, "OnDestroy");
                     }
                     StopAllCoroutines(mb);
-                    CancelInvoke(mb, null);
+                    CancelInvoke(mb);
                 }
                 c.destroyed = true;
             }

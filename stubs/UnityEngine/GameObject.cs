@@ -85,8 +85,6 @@ namespace UnityEngine
         // Used while building a clone or a view, before any script runs.
         internal void SetActiveRaw(bool value) => active = value;
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -123,12 +121,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
@@ -180,10 +172,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-
-        public void SendMessage(string methodName, object value = null) => LifeCycle.Broadcast(this, methodName, value, false);
-
-        public void BroadcastMessage(string methodName, object value = null) => LifeCycle.Broadcast(this, methodName, value, true);
 
         /// <summary>An active scene object by name, or by a path of names ("A/B/C").</summary>
         public static GameObject Find(string name)
@@ -237,9 +225,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => Scene.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     /// <summary>The one scene: its root objects. Reset by FrameRunner.Reset.</summary>

@@ -122,20 +122,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Broadcast(GameObject go, string method, object value, bool recurse)
-        {
-            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-            {
-                Send(mb, method, value);
-            }
-            if (recurse)
-            {
-                foreach (Transform child in go.transform.children.ToList())
-                {
-                    Broadcast(child.gameObject, method, value, true);
-                }
-            }
-        }
     }
 }

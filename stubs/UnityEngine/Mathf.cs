@@ -23,11 +23,7 @@ namespace UnityEngine
         public static float Sin(float v) => (float) Math.Sin(v);
         public static float Cos(float v) => (float) Math.Cos(v);
         public static float Atan2(float y, float x) => (float) Math.Atan2(y, x);
-        public static int FloorToInt(float v) => (int) Math.Floor(v);
-        public static int CeilToInt(float v) => (int) Math.Ceiling(v);
         public static int RoundToInt(float v) => (int) Math.Round(v);
-        public static float Floor(float v) => (float) Math.Floor(v);
-        public static float Ceil(float v) => (float) Math.Ceiling(v);
     }
 
     public static class Random

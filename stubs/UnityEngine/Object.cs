@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => instanceId;
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed;
@@ -83,12 +81,6 @@ namespace UnityEngine
                 return;
             }
             FrameRunner.DestroyLater(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj) => FrameRunner.DestroyNow(obj);
-
-        public static void DontDestroyOnLoad(Object obj)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -74,18 +73,5 @@ namespace UnityEngine
             asset.name = name;
             return asset;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir))
-            {
-                return new T[0];
-            }
-            return Directory.GetFiles(dir).Select(f => Path.GetFileName(f).Split('.')[0]).Distinct()
-                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
-        }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine.Events
         internal void AddPersistentListener(Object target, string method) =>
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method });
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         protected void InvokePersistent(object[] args)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToList())
@@ -50,8 +48,6 @@ namespace UnityEngine.Events
 
         private List<UnityAction> Listeners => listeners ?? (listeners = new List<UnityAction>());
         public void AddListener(UnityAction call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke()
         {
@@ -70,8 +66,6 @@ namespace UnityEngine.Events
 
         private List<UnityAction<T0>> Listeners => listeners ?? (listeners = new List<UnityAction<T0>>());
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
-        public void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke(T0 arg0)
         {
