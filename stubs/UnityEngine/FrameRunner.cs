@@ -1,4 +1,4 @@
-// Part of the Unity stand-in, not a Unity API: the frame loop over SIMULATED time. The start and the tests call Step,
+// Part of the Unity stand-in, not a Unity API: the frame loop over SIMULATED time. The start and the tests call Step
 // or Run; each frame runs, in Unity's order, what await posted back, Start, FixedUpdate, Update, Invoke,
 // coroutines, tweens, LateUpdate, end-of-frame coroutines and the deferred Destroy calls.
 using System;

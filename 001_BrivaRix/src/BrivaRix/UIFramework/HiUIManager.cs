@@ -129,15 +129,6 @@ namespace BrivaRix.UIFramework
         }
 
         /// <summary>
-        /// The open window of that path, if any.
-        /// </summary>
-        public UIWindowBase GetOpenWindow(string path)
-        {
-            UIWindowBase window = GetWindow(path);
-            return window != null && openWindows.Contains(window) ? window : null;
-        }
-
-        /// <summary>
         /// The open windows, bottom first.
         /// </summary>
         public List<UIWindowBase> OpenWindows
