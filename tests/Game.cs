@@ -94,6 +94,13 @@ public static class Game
         throw new InvalidOperationException("the level was not solved");
     }
 
+    /// <summary>Solves the given level on the board and waits out the complete screen's animation.</summary>
+    public static void Complete(this Driver driver, int level)
+    {
+        driver.Solve(JumbleConfigMgr.Instance.GetLevel(level).Words);
+        driver.Run("wait 12");
+    }
+
     /// <summary>Spells the word in the row, a swap at a time; false if it cannot be done.</summary>
     public static bool Spell(this Driver driver, int row, string word)
     {

@@ -13,8 +13,8 @@ public class PlayHelperTests
         game.Run("click LevelBtn", "wait 1");
         for (int done = 1; done < level; done++)
         {
-            game.Solve(JumbleConfigMgr.Instance.GetLevel(done).Words);
-            game.Run("wait 12", "click NextBtn", "wait 1");
+            game.Complete(done);
+            game.Run("click NextBtn", "wait 1");
         }
         return game;
     }

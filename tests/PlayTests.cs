@@ -12,12 +12,6 @@ public class PlayTests
         return game;
     }
 
-    private static void SolveAndComplete(Driver game, int level)
-    {
-        game.Solve(JumbleConfigMgr.Instance.GetLevel(level).Words);
-        game.Run("wait 12");
-    }
-
     /// <summary>Two open cards of rows 0 and 1 whose swap spells no word of level 1 there.</summary>
     private static (int, int) SwapSpellingNothing(System.Collections.Generic.Dictionary<int, (string Letter, bool Open)> board)
     {
@@ -82,7 +76,7 @@ public class PlayTests
     public void CompletedLevelShowsWordsClueProgressAndRewardOnceThenNextPlaysLevel2()
     {
         Driver game = EnterLevel1();
-        SolveAndComplete(game, 1);
+        game.Complete(1);
         string screen = game.Screen();
 
         Assert.Contains("== LevelCompleteUI", screen);
@@ -109,11 +103,11 @@ public class PlayTests
     public void PassedLevelReplayedFromTheMapPaysNoRewardAgain()
     {
         Driver game = EnterLevel1();
-        SolveAndComplete(game, 1);
+        game.Complete(1);
         game.Run("click NextBtn", "wait 1", "click TopTipsUI/MapBtn", "wait 1", "click PackItem1", "wait 1");
         Assert.Contains("CurrentLevelTxt: \"Level 1\"", game.Screen());
 
-        SolveAndComplete(game, 1);
+        game.Complete(1);
         string screen = game.Screen();
         Assert.Contains("Text: \"Level 1 Complete\"", screen);
         Assert.Contains("word: \"ANIMALS\"", screen);
@@ -150,7 +144,7 @@ public class PlayTests
     public void LevelButtonEntersTheCurrentLevel()
     {
         Driver game = EnterLevel1();
-        SolveAndComplete(game, 1);
+        game.Complete(1);
         game.Run("click NextBtn", "wait 1", "click TopTipsUI/MapBtn", "wait 1", "click TopTipsUI(Clone)/HomeBtn", "wait 1");
         Assert.Contains("LevelText: \"Level 2\"", game.Screen());
 

@@ -199,8 +199,8 @@ public class SettingsMapTests
         Driver game = Game.Start();
         BackDoor(game, "gotolevel", "5");
         game.Run("click LevelBtn", "wait 1");
-        game.Solve(JumbleConfigMgr.Instance.GetLevel(6).Words);
-        game.Run("wait 12", "click NextBtn", "wait 1");
+        game.Complete(6);
+        game.Run("click NextBtn", "wait 1");
         Assert.EndsWith("== ComingSoonUI\n  [BtnOk]", game.Screen());
 
         game.Run("click BtnOk", "wait 3");
@@ -223,8 +223,7 @@ public class SettingsMapTests
             Driver game = Game.Start();
             BackDoor(game, "gotolevel", "1");
             game.Run("click LevelBtn", "wait 1");
-            game.Solve(JumbleConfigMgr.Instance.GetLevel(2).Words);
-            game.Run("wait 12");
+            game.Complete(2);
             Assert.Contains("== RateUI\n  [RateStar/Star1]", game.Screen());
             Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
 
