@@ -102,20 +102,33 @@ public class PlayTests
     [Fact]
     public void PassedLevelReplayedFromTheMapPaysNoRewardAgain()
     {
-        Driver game = EnterLevel1();
-        game.Complete(1);
-        game.Run("click NextBtn", "wait 1", "click TopTipsUI/MapBtn", "wait 1", "click PackItem1", "wait 1");
-        Assert.Contains("CurrentLevelTxt: \"Level 1\"", game.Screen());
-
-        game.Complete(1);
-        string screen = game.Screen();
-        Assert.Contains("Text: \"Level 1 Complete\"", screen);
-        Assert.Contains("word: \"ANIMALS\"", screen);
-        Assert.DoesNotContain("RewarCoinObjNum", screen);
-        Assert.DoesNotContain("BarText", screen);
-        game.Run("click NextBtn", "wait 2");
-        Assert.Contains("GoleCountTxt: \"310\"", game.Screen());
+        // Levels 1-4 passed: level 2 replayed, then level 3 by Next.
+        Driver game = Game.Start(prefs: "{\"MaxLevelId\": 5, \"MaxRewardLevelId\": 5, \"Rated\": 1}");
+        game.Run("click LevelBtn", "wait 1", "click TopTipsUI/MapBtn", "wait 1", "click PackItem2", "wait 1");
         Assert.Contains("CurrentLevelTxt: \"Level 2\"", game.Screen());
+        foreach (int level in new[] { 2, 3 })
+        {
+            game.Complete(level);
+            string screen = game.Screen();
+            Assert.Contains("Text: \"Level " + level + " Complete\"", screen);
+            Assert.DoesNotContain("RewarCoinObjNum", screen);
+            Assert.DoesNotContain("BarText", screen);
+            game.Run("click NextBtn", "wait 2");
+            Assert.Contains("GoleCountTxt: \"300\"", game.Screen());
+            Assert.Contains("CurrentLevelTxt: \"Level " + (level + 1) + "\"", game.Screen());
+        }
+
+        // The last level pays once; replayed from the map once cleared, it pays nothing.
+        game = Game.Start(prefs: "{\"MaxLevelId\": 6, \"MaxRewardLevelId\": 6}");
+        game.Run("click LevelBtn", "wait 1");
+        game.Complete(6);
+        Assert.Contains("RewarCoinObjNum: \"+120\"", game.Screen());
+        game.Run("click NextBtn", "wait 1", "click BtnOk", "wait 3", "click PackItem6", "wait 1");
+        game.Complete(6);
+        Assert.Contains("Text: \"Level 6 Complete\"", game.Screen());
+        Assert.DoesNotContain("RewarCoinObjNum", game.Screen());
+        Assert.Contains("GoleCountTxt: \"420\"", game.Screen());
+        Assert.Empty(FrameRunner.Errors);
     }
 
     [Fact]

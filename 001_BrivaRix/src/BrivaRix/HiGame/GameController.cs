@@ -193,10 +193,20 @@ namespace BrivaRix.HiGame
             get { return Math.Min(PlayerPrefs.GetInt("MaxLevelId", 1), levelList.Count); }
         }
 
+        /// <summary>
+        /// The highest mark given. After the last level the mark is one past it, as the reward check shifts it.
+        /// </summary>
         public int MaxRewardLevelId
         {
             get { return PlayerPrefs.GetInt("MaxRewardLevelId", 1); }
-            set { PlayerPrefs.SetInt("MaxRewardLevelId", value); }
+            set
+            {
+                if (IsClearance() && PlayerPrefs.GetInt("ComingSoon", 0) == 1)
+                {
+                    value++;
+                }
+                PlayerPrefs.SetInt("MaxRewardLevelId", Math.Max(MaxRewardLevelId, value));
+            }
         }
 
         /// <summary>
