@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using BrivaRix.Host;
 using HiStudioGames.IAP;
 using UnityEngine;
@@ -119,6 +121,10 @@ public class StartFlowTests
         Assert.Contains("GoleCountTxt: \"300\"", game.Screen());
         game.Run("click CloseBtn", "wait 1");
         Assert.DoesNotContain("ShopUI", game.Screen());
+
+        // Opened again, the rows keep the settings data's order.
+        game.Run("click ShopBtn", "wait 1");
+        Assert.Equal("$0.99 $4.99 $9.99 $1.99", string.Join(" ", Regex.Matches(game.Screen(), @"\[ShopItem/BuyBtn\] ""([^""]*)""").Select(m => m.Groups[1].Value)));
         Assert.Empty(FrameRunner.Errors);
     }
 

@@ -16,7 +16,7 @@ public static class GameObjectPoolManager
     }
 
     /// <summary>
-    /// An active instance of the template: a recycled one if there is one, else a new one; null without a template.
+    /// An active instance of the template: the oldest recycled one if there is one, else a new one; null without a template.
     /// </summary>
     public static GameObject GetObj(GameObject template)
     {
@@ -31,8 +31,8 @@ public static class GameObjectPoolManager
             free.RemoveAll(x => x == null);
             if (free.Count > 0)
             {
-                GameObject pooled = free[free.Count - 1];
-                free.RemoveAt(free.Count - 1);
+                GameObject pooled = free[0];
+                free.RemoveAt(0);
                 pooled.SetActive(true);
                 return pooled;
             }
