@@ -99,10 +99,11 @@ public class StartFlowTests
         Assert.DoesNotContain("SpecialOfferUI", game.Screen());
         game.Run("click RecommendBtn");
         Assert.Contains("== SpecialOfferUI", game.Screen());
-        game.Run("click CloseBtn");
-        screen = game.Screen();
-        Assert.DoesNotContain("SpecialOfferUI", screen);
-        Assert.Contains("GoleCountTxt: \"300\"", screen);
+        // The not-paid answer released the lock: a paid purchase goes through and closes the offer.
+        IAPService.SetNextPurchasePaid();
+        game.Run("click PurchaseBtn", "wait 3");
+        Assert.DoesNotContain("SpecialOfferUI", game.Screen());
+        Assert.Contains("GoleCountTxt: \"900\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);
     }
 
@@ -132,7 +133,7 @@ public class StartFlowTests
     public void ShopPaidPurchaseAfterANotPaidOneCreditsTheCoinsAndHidesTheOnceOnlyItem()
     {
         Driver game = Game.Start();
-        game.Run("click ShopBtn", "wait 1", "click ShopItem[2]/BuyBtn");
+        game.Run("click ShopBtn", "wait 1", "click ShopItem[2]/BuyBtn", "wait 1");
         IAPService.SetNextPurchasePaid();
         game.Run("click ShopItem[4]/BuyBtn", "wait 2");
         string screen = game.Screen();

@@ -133,12 +133,11 @@ public class ShopItem : MonoBehaviour
             MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
             if (shopUI != null)
             {
-                // The lock is set before the purchase call and checked before it, so further
+                // The lock is set right after the purchase call and checked before it, so further
                 // taps are ignored while one is pending; both callbacks refresh ShopUI, which is
                 // expected to clear it.
                 if (!shopUI.IsLock())
                 {
-                    shopUI.SetLock(true);
                     // SetShopUI must have been called or the tap only plays the click; InitUI must
                     // have run or shopItemData is null.
                     GameViewController.Instance.Purchase(shopItemData.IapKey, GoldCoinParent,
@@ -150,6 +149,8 @@ public class ShopItem : MonoBehaviour
                                   {
                                       GameViewController.Instance.Refresh("ShopUI");
                                   });
+
+                    shopUI.SetLock(true);
                 }
             }
         });

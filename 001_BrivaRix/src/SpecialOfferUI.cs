@@ -41,7 +41,6 @@ public class SpecialOfferUI : UIWindowBase
                 MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                 if (isLock == false)
                 {
-                    isLock = true;
                     // On success the window waits 1.5 s before closing; the coroutine runs on
                     // GameViewController so the delay is not tied to this window's coroutines.
                     MonoSingleton<GameViewController>.Instance.Purchase(currentUIData.IapKey, CoinStartFlyPostion, () =>
@@ -53,6 +52,7 @@ public class SpecialOfferUI : UIWindowBase
                           isLock = false;
                       });
                 }
+                isLock = true;
             });
         }
 

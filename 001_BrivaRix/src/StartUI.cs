@@ -261,7 +261,6 @@ public class StartUI : UIWindowBase
                     MonoSingleton<GameViewController>.Instance.ISetGdprOpen(true);
                     MonoSingleton<GameViewController>.Instance.Show("YourHelpIsNeededUI");
                     BrivaRix.Analytics.GTAController.GTAGDPRPageShow(1);
-                    StartCoroutine(CheckDailyReward());
                 }
                 else
                 {

@@ -1,7 +1,8 @@
-// Stand-in for the maker's billing SDK (HiStudioGames.IAP). Every purchase answers "not paid" and a restore
-// "nothing", unless a test's own call sets the next answer (SetNextPurchasePaid, SetNextRestore). The product list
-// itself is the game's settings data.
+// Stand-in for the maker's billing SDK (HiStudioGames.IAP). Every purchase answers "not paid", on a later frame as a
+// store does, and a restore "nothing", unless a test's own call sets the next answer (SetNextPurchasePaid,
+// SetNextRestore). The product list itself is the game's settings data.
 using System;
+using System.Threading;
 using UnityEngine;
 
 namespace HiStudioGames.IAP
@@ -47,8 +48,12 @@ namespace HiStudioGames.IAP
         {
             bool paid = nextPaid;
             nextPaid = false;
-            Debug.Log("IAP: purchase " + iapKey + (paid ? " paid" : " not paid"));
-            onDone?.Invoke(paid, iapKey);
+            // The frame runner's context runs it on the next frame.
+            SynchronizationContext.Current.Post(_ =>
+            {
+                Debug.Log("IAP: purchase " + iapKey + (paid ? " paid" : " not paid"));
+                onDone?.Invoke(paid, iapKey);
+            }, null);
         }
 
         public static void Restore(Action<RestoreResult> onResult, Action<RestoreData> onData)
