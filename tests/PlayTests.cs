@@ -114,8 +114,9 @@ public class PlayTests
             Assert.DoesNotContain("RewarCoinObjNum", screen);
             Assert.DoesNotContain("BarText", screen);
             game.Run("click NextBtn", "wait 2");
-            Assert.Contains("GoleCountTxt: \"300\"", game.Screen());
-            Assert.Contains("CurrentLevelTxt: \"Level " + (level + 1) + "\"", game.Screen());
+            screen = game.Screen();
+            Assert.Contains("GoleCountTxt: \"300\"", screen);
+            Assert.Contains("CurrentLevelTxt: \"Level " + (level + 1) + "\"", screen);
         }
 
         // The last level pays once; replayed from the map once cleared, it pays nothing.
@@ -125,9 +126,10 @@ public class PlayTests
         Assert.Contains("RewarCoinObjNum: \"+120\"", game.Screen());
         game.Run("click NextBtn", "wait 1", "click BtnOk", "wait 3", "click PackItem6", "wait 1");
         game.Complete(6);
-        Assert.Contains("Text: \"Level 6 Complete\"", game.Screen());
-        Assert.DoesNotContain("RewarCoinObjNum", game.Screen());
-        Assert.Contains("GoleCountTxt: \"420\"", game.Screen());
+        string last = game.Screen();
+        Assert.Contains("Text: \"Level 6 Complete\"", last);
+        Assert.DoesNotContain("RewarCoinObjNum", last);
+        Assert.Contains("GoleCountTxt: \"420\"", last);
         Assert.Empty(FrameRunner.Errors);
     }
 
