@@ -562,8 +562,8 @@ public class GuideController : Singleton<GuideController>
     }
 
     /// <summary>
-    /// Saves one flag per level and per event type, taken from the first step only, so partial
-    /// progress in a group is saved as not finished.
+    /// Saves one flag per level and per event type, taken from the first step only, so a group
+    /// counts as finished once its first step is.
     /// </summary>
     public string GetSaveData()
     {
@@ -773,15 +773,15 @@ public class GuideController : Singleton<GuideController>
     }
 
     /// <summary>
-    /// Restoring a level group also re-sends the analytics events when it is the min or max guide
-    /// level, whatever the saved state.
+    /// Restoring a finished level group also re-sends the analytics events when it is the min or
+    /// max guide level.
     /// </summary>
     private List<GameGuideInfo> SetGuideArrayFinishState( List<GameGuideInfo> checkGuideArray, bool state )
     {
         if( ( checkGuideArray != null ) && checkGuideArray.Count > 0 )
         {
             GameGuideInfo tempGuideInfo = checkGuideArray[0];
-            if( tempGuideInfo != null && tempGuideInfo.EventType == GuideEventType.LevelEvent )
+            if( state && tempGuideInfo != null && tempGuideInfo.EventType == GuideEventType.LevelEvent )
             {
                 if( tempGuideInfo.TargetLevelId == minGuideLevel )
                 {
