@@ -117,9 +117,8 @@ public class LevelMultiAnswerCenterUI : MonoBehaviour
         float tempItemWidth = 0f;
         for (int i = 0; i < mutilItemList.Count; i++)
         {
-            // A first chip wider than maxWidth still gets a row of its own, since the running
-            // width is zero.
-            if (mutilItemList[i].WordItemWidth + tempItemWidth <= maxWidth)
+            // A first chip wider than maxWidth still gets a row of its own.
+            if (mutilItemList[i].WordItemWidth + tempItemWidth <= maxWidth || i == 0)
             {
                 if (rolListData.Count > indexRow)
                 {

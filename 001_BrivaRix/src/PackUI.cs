@@ -396,7 +396,7 @@ public class PackUI : UIWindowBase
             }
             if (GetPackItemObjectById(currentUIData.ChapterList[j].MinLevel.SubjectId % 100000) != null)
             {
-                minLeveldis = GetPackItemObjectById(currentUIData.ChapterList[j].MinLevel.SubjectId % 300000).transform.position.y;
+                minLeveldis = GetPackItemObjectById(currentUIData.ChapterList[j].MinLevel.SubjectId % 100000).transform.position.y;
             }
             // Picks a chapter whose top level is at or above world y -2 while its bottom level is
             // at or below it; the last matching chapter wins.
