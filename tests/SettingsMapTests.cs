@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BrivaRix.Host;
+using HiStudioGames.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -71,6 +72,12 @@ public class SettingsMapTests
         Assert.Contains("[SoundMuteBtn]", screen);
         Assert.Contains("[NotificationCloseBtn]", screen);
         Assert.DoesNotContain("OpenBtn", screen);
+
+        // A bottom banner raises the panel's bottom edge and leaves its top.
+        AdsService.ShowBanner(BannerPosition.Bottom);
+        RectTransform panel = Driver.Find("BannerMovePanel").GetComponent<RectTransform>();
+        Assert.Equal(new Vector2(0, 100), panel.offsetMin);
+        Assert.Equal(Vector2.zero, panel.offsetMax);
         Assert.Empty(FrameRunner.Errors);
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BrivaRix.Host;
+using HiStudioGames.Ads;
 using HiStudioGames.IAP;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,12 @@ public class StartFlowTests
         // Opened again, the rows keep the settings data's order.
         game.Run("click ShopBtn", "wait 1");
         Assert.Equal("$0.99 $4.99 $9.99 $1.99", string.Join(" ", Regex.Matches(game.Screen(), @"\[ShopItem/BuyBtn\] ""([^""]*)""").Select(m => m.Groups[1].Value)));
+
+        // A bottom banner lifts the panel by half its height.
+        game.Run("click CloseBtn", "wait 1");
+        AdsService.ShowBanner(BannerPosition.Bottom);
+        game.Run("click ShopBtn", "wait 1");
+        Assert.Equal(50, Driver.Find("controlPosObj").transform.localPosition.y);
         Assert.Empty(FrameRunner.Errors);
     }
 

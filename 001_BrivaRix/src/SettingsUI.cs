@@ -211,7 +211,7 @@ public class SettingsUI : UIWindowBase
     /// <summary>
     /// 屏幕分辨率适配
     /// </summary>
-    private float screenAdaptValue = 1334f / Screen.height;
+    private float screenAdaptValue => 1334f / Screen.height;
     /// <summary>
     /// 需要移动的控制节点
     /// </summary>
@@ -409,21 +409,21 @@ public class SettingsUI : UIWindowBase
         // used as is; otherwise the inset is scaled to a 1334-high reference, e.g. 1334/2668 = 0.5
         // on a 2668-pixel screen.
         float extrHeiht = bannerHeight > 0.01f ? 1 : screenAdaptValue;
-        float safeAreaYMin = extrHeiht * Screen.safeArea.yMin;
+        float safeAreaYMin = extrHeiht * (Screen.height - Screen.safeArea.yMax);
 
         RectTransform rectTransform = BannerMovePanel.GetComponent<RectTransform>();
         switch (bannerType)
         {
-            // Bottom banner: the panel is pushed up by the banner height plus the bottom safe-area
-            // inset, keeping it clear of both.
-            case BannerType.ban_bottom:
+            // Top banner: the panel's top edge is pushed down by the banner height plus the top
+            // safe-area inset, keeping it clear of both.
+            case BannerType.ban_top:
                 rectTransform.offsetMin = Vector2.zero;
                 rectTransform.offsetMax = new Vector2(rectTransform.offsetMin.x, -bannerHeight - safeAreaYMin);
                 break;
 
-            // Top banner: offsetMax is set first, then offsetMin reads its current x and raises
+            // Bottom banner: offsetMax is set first, then offsetMin reads its current x and raises
             // the bottom edge by the banner height.
-            case BannerType.ban_top:
+            case BannerType.ban_bottom:
                 rectTransform.offsetMax = new Vector2(0, 0 - safeAreaYMin);
                 rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, bannerHeight);
                 break;

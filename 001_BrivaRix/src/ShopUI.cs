@@ -213,10 +213,10 @@ public class ShopUI : UIWindowBase
         switch (bannerType)
         {
             case BannerType.BottomBanner:
-                endPostionY -= bannerHeight / 2;
+                endPostionY += bannerHeight / 2;
                 break;
             case BannerType.TopBanner:
-                endPostionY += bannerHeight / 2;
+                endPostionY -= bannerHeight / 2;
                 break;
         }
     }
