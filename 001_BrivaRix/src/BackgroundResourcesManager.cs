@@ -122,7 +122,7 @@ public class BackgroundResourcesManager : MonoSingleton<BackgroundResourcesManag
             }
         }
 
-        result = (BackgroundType)(lightCountOnLine > darkCountOnLine ? 0 : 1);
+        result = (BackgroundType)(lightCountOnLine > darkCountOnLine ? 1 : 0);
 
         return result;
     }

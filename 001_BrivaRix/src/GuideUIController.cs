@@ -35,10 +35,10 @@ public class GuideUIController : UIWindowBase
     public BannerAdPosType BannerType;
     public int bannerHeight;
     /// <summary>
-    /// Converts pixels to a 1334-high reference; computed once when the component is created, so
-    /// later screen-height changes are not seen.
+    /// Converts pixels to a 1334-high reference; read on each use, not in a field initializer,
+    /// where the engine refuses screen queries.
     /// </summary>
-    private float screenAdaptValue = 1334f / Screen.height;
+    private float screenAdaptValue => 1334f / Screen.height;
     void Start()
     {
         GuideController.Instance.RegisterGuideUIController(this);
@@ -167,9 +167,9 @@ public class GuideUIController : UIWindowBase
     }
     private void SetLayoutForAd()
     {
-        // The bottom safe-area inset in reference units, so layout offsets match the 1334-high
+        // The top safe-area inset in reference units, so layout offsets match the 1334-high
         // design space.
-        int safeY = Mathf.RoundToInt(screenAdaptValue * Screen.safeArea.yMin);
+        int safeY = Mathf.RoundToInt(screenAdaptValue * (Screen.height - Screen.safeArea.yMax));
         int extraOffset = 0;
         switch (BannerType)
         {

@@ -70,9 +70,9 @@ public class LevelCompleteUI : UIWindowBase
     private RectTransform rect;
     /// <summary>
     /// Scales pixel values to a 1334-high reference; for example, a 2668-pixel-tall screen gives
-    /// 0.5. This is computed once, when the object is created.
+    /// 0.5. This is read on each use.
     /// </summary>
-    private float screenAdaptValue = 1334f / Screen.height;
+    private float screenAdaptValue => 1334f / Screen.height;
     #endregion
 
     #region Show动画变量
@@ -291,7 +291,7 @@ public class LevelCompleteUI : UIWindowBase
         BannerMovePanelObj.transform.localPosition = Vector3.zero;
         // With a banner the raw safe-area inset is used; without one it is scaled to the 1334
         // reference.
-        float safeareaOffsetHeight = (bannerHeight > 0.01f ? 1 : screenAdaptValue) * Screen.safeArea.yMin;
+        float safeareaOffsetHeight = (bannerHeight > 0.01f ? 1 : screenAdaptValue) * (Screen.height - Screen.safeArea.yMax);
         switch (bannerType)
         {
             case BannerType.Top:

@@ -123,8 +123,8 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
         tempData.SuperHintShow = tempPlayController.maxLevelId >= InitDataController.Instance.OpenSuperHintLevel;
         tempData.BannerAdPosType = tempPlayController.BannerType;
         tempData.BannerHeight = tempPlayController.bannerHeight;
-        // The safe-area top edge is cut down to a whole number of pixels.
-        tempData.TopSafeArea = (int)Screen.safeArea.yMin;
+        // The inset above the safe area, cut down to a whole number of pixels.
+        tempData.TopSafeArea = (int)(Screen.height - Screen.safeArea.yMax);
         tempData.BgResourcesId = tempPlayController.GetBgResourcesId();
         tempData.ExtraShow = tempPlayController.CanOpenExtraButton();
         if (tempPlayController.ExtraFullState())

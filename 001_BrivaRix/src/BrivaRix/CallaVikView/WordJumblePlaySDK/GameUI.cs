@@ -61,7 +61,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// Converts screen pixels to a 1334-tall reference height; e.g. on a 2668-pixel screen this
         /// is 0.5, so a 88 px safe area becomes 44 units.
         /// </summary>
-        float screenAdaptValue = 1334f / Screen.height;
+        float screenAdaptValue => 1334f / Screen.height;
         TopTipsUI topTipsUI;
         TopTipsUI.TopTipsUIData topTipsUIData;
         BannerAdPosType NowAdType;
@@ -398,7 +398,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             {
                 case BannerAdPosType.None:
                     // The safe area is given in screen pixels here, so it is scaled to reference
-                    // units; the Top case uses it unscaled.
+                    // units.
                     TopSafeArea = Mathf.RoundToInt(screenAdaptValue * TopSafeArea);
                     ThemeBg.rectTransform.anchoredPosition = new Vector2(0, -173 - TopSafeArea);
                     TopLayer.anchoredPosition = Vector2.zero;
@@ -409,6 +409,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
                     HideParent.anchoredPosition = new Vector2(0, (-TopSafeArea + bannerHeight) * 0.5f);
                     break;
                 case BannerAdPosType.Top:
+                    TopSafeArea = Mathf.RoundToInt(screenAdaptValue * TopSafeArea);
                     int totlalHeight = height + TopSafeArea;
                     ThemeBg.rectTransform.anchoredPosition = new Vector2(0, -173 - TopSafeArea);
                     // The top layer moves down by the banner height only; the theme still offsets
@@ -458,7 +459,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
                 //没有变化
                 return;
             }
-            SetLayoutForAd(adType, (int)bannerHeight, (int)Screen.safeArea.yMin);
+            SetLayoutForAd(adType, (int)bannerHeight, (int)(Screen.height - Screen.safeArea.yMax));
         }
 
         float GetScale()

@@ -20,11 +20,11 @@ namespace BrivaRix.HiGame.View
         private IGameController gameController;
 
         /// <summary>
-        /// Scale factor from physical pixels to a 1334-unit reference height, computed once at
-        /// construction. Example: on a 2668-pixel-tall screen the factor is 0.5, so a 88-pixel
+        /// Scale factor from physical pixels to a 1334-unit reference height, read on each use.
+        /// Example: on a 2668-pixel-tall screen the factor is 0.5, so a 88-pixel
         /// inset becomes 44 reference units.
         /// </summary>
-        private float screenAdaptValue = 1334f / Screen.height;
+        private float screenAdaptValue => 1334f / Screen.height;
 
         /// <summary>
         /// When true, every data getter that checks this flag returns fixed sample values and never
@@ -1051,7 +1051,7 @@ namespace BrivaRix.HiGame.View
         public void UISafeArea(params Transform[] Objs)
         {
             //需要下移的值 安全区下方缩放到1334的距离
-            float y = screenAdaptValue * Screen.safeArea.yMin;
+            float y = screenAdaptValue * (Screen.height - Screen.safeArea.yMax);
 
             //banner安全区
             if (gameController.IsBannerShow)
@@ -1065,7 +1065,7 @@ namespace BrivaRix.HiGame.View
                         break;
 
                     case BannerPosition.TOP_CENTER:
-                        y = Screen.safeArea.yMin;
+                        y = Screen.height - Screen.safeArea.yMax;
                         break;
                     default:
                         break;
