@@ -68,6 +68,12 @@ public class PlayTests
         game.Run("drag " + a + " " + b);
         Assert.Equal(before, Letters());
 
+        // A card refreshed again while it still moves back keeps its state and takes taps.
+        Game.Cards().First(c => c.tempWordData.Id == a).Refresh();
+        Game.Cards().First(c => c.tempWordData.Id == a).Refresh();
+        game.Run("wait 1", "click " + a, "click " + b);
+        Assert.Equal(board[a].Letter, Game.Board()[b].Letter);
+
         game.Solve(JumbleConfigMgr.Instance.GetLevel(1).Words);
         Assert.All(Game.Board(), c => Assert.False(c.Value.Open));
     }

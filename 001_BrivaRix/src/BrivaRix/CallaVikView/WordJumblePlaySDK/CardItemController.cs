@@ -77,6 +77,8 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         public global::GuideCellController tempGuideCellController;
 
         Tween moveTween = null;
+        // The state a return tween puts back; kept here so a killed return does not lose it.
+        CardState moveBackState;
         Tween scaleTween = null;
         int tempXLength;
         int lineCount;
@@ -616,6 +618,10 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             {
                 moveTween.Kill();
             }
+            if (tempWordData.NowCardState == CardState.INVISUAL)
+            {
+                tempWordData.NowCardState = moveBackState;
+            }
             moveTween = transform.DOLocalMoveY(y + moveUpLength, 0.3f);
         }
 
@@ -634,9 +640,11 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
                 moveTween.Kill();
             }
 
-            CardState tempState = tempWordData.NowCardState;
+            // A return still under way hands on the state it saved.
+            CardState tempState = tempWordData.NowCardState == CardState.INVISUAL ? moveBackState : tempWordData.NowCardState;
+            moveBackState = tempState;
             // INVISUAL during the return tween makes OnPointerDown ignore taps. The saved state is
-            // restored when the tween completes, and a killed tween leaves the card INVISUAL.
+            // restored when the tween completes, or by the next move if the tween is killed.
             tempWordData.NowCardState = CardState.INVISUAL; //移动过程中若再点击无法发生
 
             moveTween = transform.DOLocalMove(new Vector3(x, y, transform.localPosition.z), 0.3f).OnComplete(() =>
