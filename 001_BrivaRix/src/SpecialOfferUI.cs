@@ -68,7 +68,7 @@ public class SpecialOfferUI : UIWindowBase
                     // gone.
                     if (coroutine != null)
                     {
-                        StopCoroutine(coroutine);
+                        MonoSingleton<GameViewController>.Instance.StopCoroutine(coroutine);
                         coroutine = null;
                     }
                 }

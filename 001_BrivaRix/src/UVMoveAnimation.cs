@@ -28,9 +28,8 @@ public class UVMoveAnimation : MonoBehaviour {
     void Init() {
         if(NeedFrame!= -1)
         {
-            // With NeedFrame set, count is -1 and the modulo below keeps nowNumber unchanged, so
-            // frames advance without wrapping.
-            count = -1;
+            // With NeedFrame set, only its first NeedFrame tiles are played before wrapping.
+            count = NeedFrame;
         }
         else
         {
