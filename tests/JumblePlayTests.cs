@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using BrivaRix.CallaVik.WordJumblePlaySDK;
 using Newtonsoft.Json;
 using Xunit;
@@ -45,6 +46,17 @@ public class JumblePlayTests
             Assert.All(play.AllAnswer, w => Assert.False(w.Used));
             Assert.Equal("ACDGOT", string.Concat((Row(play, 0) + Row(play, 1)).OrderBy(c => c)));
         }
+    }
+
+    [Fact]
+    public void DealEndsWhenEveryDealSpellsAWord()
+    {
+        // Row 0 is all givens; in the second level a single card is open.
+        JumblePlay play = null;
+        Assert.True(Task.Run(() => play = Deal(new[] { "CAT", "DOG" }, locks: new[] { 0, 1, 2 })).Wait(5000));
+        Assert.Equal("CAT", Row(play, 0));
+        Assert.True(Task.Run(() => play = Deal(new[] { "CAT" }, locks: new[] { 0, 1 })).Wait(5000));
+        Assert.Equal("CAT", Row(play, 0));
     }
 
     [Fact]

@@ -71,8 +71,10 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             }
 
             // Deal again until no row already spells an answer word, so the player never starts
-            // with a solved row; this never ends if every deal forms a word.
-            while (InitCheck() == true)
+            // with a solved row; where every deal forms a word (a row of givens only, say), the
+            // last of 100 new deals stays.
+            int dealCount = 0;
+            while (InitCheck() == true && dealCount++ < 100)
             {
                 PushWordToCell();
             }
