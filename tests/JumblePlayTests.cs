@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using BrivaRix.CallaVik.WordJumblePlaySDK;
 using Newtonsoft.Json;
@@ -112,6 +113,21 @@ public class JumblePlayTests
         Assert.True(play.UseKey(new List<int> { 201, 202 }));
         Assert.Equal("DOG", Row(play, 1));
         Assert.True(play.AllAnswer[1].Used);
+    }
+
+    [Fact]
+    public void ShuffleLeavesAPendingHintPairItsLetters()
+    {
+        typeof(Tool_Compute).GetField("tempRandom", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(1));
+        JumblePlay play = Deal(new[] { "CAT", "DOG" }, "ACTDGO");
+        Assert.Equal(new List<int> { 201, 202 }, play.Hint());
+
+        play.Shuffle();
+        play.UseKey(new List<int> { 201, 202 });
+
+        // The card the hint locks in slot 1 of DOG is its O.
+        Assert.Equal("O", Cell(play, 201).CellText);
+        Assert.False(Cell(play, 201).TouchEnable);
     }
 
     [Fact]

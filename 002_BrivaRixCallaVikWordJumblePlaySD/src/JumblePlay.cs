@@ -147,9 +147,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             // 将一些确定的词条Remove
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)
             {
-                if (tempRunDataList[i].TouchEnable == false)
+                // A pending hint pair keeps its letters, or the hint swap would lock a wrong one.
+                if (tempRunDataList[i].TouchEnable == false || tempRunDataList[i].NowCardState == CardState.Hint ||
+                    tempRunDataList[i].NowCardState == CardState.SameHint)
                 {
-                    // List.Remove drops only the first equal letter, so each locked cell takes
+                    // List.Remove drops only the first equal letter, so each kept cell takes
                     // away exactly one copy of its letter, and duplicate letters stay balanced.
                     tempChar.Remove(tempRunDataList[i].CellText);
                 }
@@ -159,10 +161,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             int p = 0;
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)
             {
-                if (tempRunDataList[i].TouchEnable == true)
+                if (tempRunDataList[i].TouchEnable == true && tempRunDataList[i].NowCardState != CardState.Hint &&
+                    tempRunDataList[i].NowCardState != CardState.SameHint)
                 {
-                    // Works only while the letter pool, less the locked letters, matches the
-                    // number of open cells; a shortfall throws on tempChar[p].
+                    // Works only while the letter pool, less the kept letters, matches the
+                    // number of cells dealt; a shortfall throws on tempChar[p].
                     tempRunDataList[i].CellText = tempChar[p];
                     p++;
                 }
