@@ -167,4 +167,11 @@ public class JumblePlayTests
         Assert.True(restored.UseKey(new List<int> { 201, 202 }));
         Assert.True(restored.GameFinish());
     }
+
+    [Fact]
+    public void ZeroAndOneFlagsReadAsFalseAndTrue()
+    {
+        Assert.True(Tool_String.GetBool0And1("1"));
+        Assert.False(Tool_String.GetBool0And1("0"));
+    }
 }

@@ -238,9 +238,9 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             bool _bool = defult;
             if (!string.IsNullOrEmpty(str))
             {
-                // Only the exact string "0" maps to true. Any other non-empty text maps to false,
+                // Only the exact string "1" maps to true. Any other non-empty text maps to false,
                 // and null or empty returns the default.
-                if (str == "0")
+                if (str == "1")
                 {
                     _bool = true;
                 }
