@@ -174,4 +174,13 @@ public class JumblePlayTests
         Assert.True(Tool_String.GetBool0And1("1"));
         Assert.False(Tool_String.GetBool0And1("0"));
     }
+
+    [Fact]
+    public void AnglesWrapIntoTheirRange()
+    {
+        Assert.Equal(320f, Tool_Compute.MakeAnglesTo360(-400));
+        Assert.Equal(359.5f, Tool_Compute.MakeAnglesTo360(-0.5f));
+        Assert.Equal(10f, Tool_Compute.MakeAnglesTo180(10));
+        Assert.Equal(-170f, Tool_Compute.MakeAnglesTo180(190));
+    }
 }

@@ -232,9 +232,9 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         /// </summary>
         public static float MakeAnglesTo360(float now)
         {
-            // Keeps the fraction apart from the whole degrees: -30.5 gives 330 + (-0.5) = 329.5;
-            // values below -360 stay negative, as -400 gives -40.
-            double allInit = ((int) now + 360) % 360 + (now - (int) now);
+            // % keeps the sign of now, so 360 is added before the second %: -400 gives 320 and
+            // -0.5 gives 359.5.
+            double allInit = (now % 360 + 360) % 360;
             return (float) allInit;
         }
 
@@ -243,8 +243,8 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         /// </summary>
         public static float MakeAnglesTo180(float now)
         {
-            // Shifts the range by 180 instead of wrapping, so 10 gives -170, not 10.
-            double allInit = MakeAnglesTo360(now) - 180;
+            // Wraps now + 180 into 0-360 and shifts it back, so 10 stays 10 and 190 gives -170.
+            double allInit = MakeAnglesTo360(now + 180) - 180;
             return (float) allInit;
         }
 
