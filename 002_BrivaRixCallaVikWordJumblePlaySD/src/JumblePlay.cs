@@ -141,8 +141,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                 }
             }
 
-            // RandomArray empties the list it is given and returns a new one, so tempChar has to
-            // take the return value.
+            // RandomArray returns a shuffled copy, so tempChar has to take the return value.
             tempChar = Tool_Compute.RandomArray(tempChar);
             // 将一些确定的词条Remove
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)

@@ -88,6 +88,8 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         public static List<T> RandomArray<T>(List<T> array)
         {
             InitRandom();
+            // Draws from a copy, so the caller's list stays as it was.
+            array = new List<T>(array);
             List<T> result = new List<T>();
             while (array.Count > 0)
             {
