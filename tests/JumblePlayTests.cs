@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using BrivaRix.CallaVik.WordJumblePlaySDK;
 using Newtonsoft.Json;
 using Xunit;
@@ -45,6 +47,17 @@ public class JumblePlayTests
             Assert.All(play.AllAnswer, w => Assert.False(w.Used));
             Assert.Equal("ACDGOT", string.Concat((Row(play, 0) + Row(play, 1)).OrderBy(c => c)));
         }
+    }
+
+    [Fact]
+    public void DealEndsWhenEveryDealSpellsAWord()
+    {
+        // Row 0 is all givens; in the second level a single card is open.
+        JumblePlay play = null;
+        Assert.True(Task.Run(() => play = Deal(new[] { "CAT", "DOG" }, locks: new[] { 0, 1, 2 })).Wait(5000));
+        Assert.Equal("CAT", Row(play, 0));
+        Assert.True(Task.Run(() => play = Deal(new[] { "CAT" }, locks: new[] { 0, 1 })).Wait(5000));
+        Assert.Equal("CAT", Row(play, 0));
     }
 
     [Fact]
@@ -103,6 +116,21 @@ public class JumblePlayTests
     }
 
     [Fact]
+    public void ShuffleLeavesAPendingHintPairItsLetters()
+    {
+        typeof(Tool_Compute).GetField("tempRandom", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(1));
+        JumblePlay play = Deal(new[] { "CAT", "DOG" }, "ACTDGO");
+        Assert.Equal(new List<int> { 201, 202 }, play.Hint());
+
+        play.Shuffle();
+        play.UseKey(new List<int> { 201, 202 });
+
+        // The card the hint locks in slot 1 of DOG is its O.
+        Assert.Equal("O", Cell(play, 201).CellText);
+        Assert.False(Cell(play, 201).TouchEnable);
+    }
+
+    [Fact]
     public void SuperHintMarksTheTopUnsolvedRowInWordOrder()
     {
         JumblePlay play = Deal(new[] { "CAT", "DOG" }, "ACTDGO");
@@ -138,5 +166,21 @@ public class JumblePlayTests
         Assert.Equal(CardState.Normal, Cell(restored, 201).NowCardState);
         Assert.True(restored.UseKey(new List<int> { 201, 202 }));
         Assert.True(restored.GameFinish());
+    }
+
+    [Fact]
+    public void ZeroAndOneFlagsReadAsFalseAndTrue()
+    {
+        Assert.True(Tool_String.GetBool0And1("1"));
+        Assert.False(Tool_String.GetBool0And1("0"));
+    }
+
+    [Fact]
+    public void AnglesWrapIntoTheirRange()
+    {
+        Assert.Equal(320f, Tool_Compute.MakeAnglesTo360(-400));
+        Assert.Equal(359.5f, Tool_Compute.MakeAnglesTo360(-0.5f));
+        Assert.Equal(10f, Tool_Compute.MakeAnglesTo180(10));
+        Assert.Equal(-170f, Tool_Compute.MakeAnglesTo180(190));
     }
 }

@@ -71,8 +71,10 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             }
 
             // Deal again until no row already spells an answer word, so the player never starts
-            // with a solved row; this never ends if every deal forms a word.
-            while (InitCheck() == true)
+            // with a solved row; where every deal forms a word (a row of givens only, say), the
+            // last of 100 new deals stays.
+            int dealCount = 0;
+            while (InitCheck() == true && dealCount++ < 100)
             {
                 PushWordToCell();
             }
@@ -139,15 +141,16 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                 }
             }
 
-            // RandomArray empties the list it is given and returns a new one, so tempChar has to
-            // take the return value.
+            // RandomArray returns a shuffled copy, so tempChar has to take the return value.
             tempChar = Tool_Compute.RandomArray(tempChar);
             // 将一些确定的词条Remove
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)
             {
-                if (tempRunDataList[i].TouchEnable == false)
+                // A pending hint pair keeps its letters, or the hint swap would lock a wrong one.
+                if (tempRunDataList[i].TouchEnable == false || tempRunDataList[i].NowCardState == CardState.Hint ||
+                    tempRunDataList[i].NowCardState == CardState.SameHint)
                 {
-                    // List.Remove drops only the first equal letter, so each locked cell takes
+                    // List.Remove drops only the first equal letter, so each kept cell takes
                     // away exactly one copy of its letter, and duplicate letters stay balanced.
                     tempChar.Remove(tempRunDataList[i].CellText);
                 }
@@ -157,10 +160,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             int p = 0;
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)
             {
-                if (tempRunDataList[i].TouchEnable == true)
+                if (tempRunDataList[i].TouchEnable == true && tempRunDataList[i].NowCardState != CardState.Hint &&
+                    tempRunDataList[i].NowCardState != CardState.SameHint)
                 {
-                    // Works only while the letter pool, less the locked letters, matches the
-                    // number of open cells; a shortfall throws on tempChar[p].
+                    // Works only while the letter pool, less the kept letters, matches the
+                    // number of cells dealt; a shortfall throws on tempChar[p].
                     tempRunDataList[i].CellText = tempChar[p];
                     p++;
                 }
