@@ -195,6 +195,16 @@ public class SettingsMapTests
         Assert.InRange(FromViewCentre("PackItem5"), -1, 1);
         Assert.Equal("PlayUI_Bg_02", Background());
 
+        // A background the pool hands out again keeps one effect, and shows none once locked.
+        PackBg bg = Driver.Find("BgPanle").GetComponentsInChildren<PackBg>().Single();
+        bg.InitBg("PlayUI_Bg_01", false, 1);
+        bg.InitBg("PlayUI_Bg_01", false, 1);
+        game.Run("wait 0.1");
+        Assert.Single(bg.GetComponentsInChildren<ParticleLayerSet>(true));
+        bg.InitBg("PlayUI_Bg_02", true, 1);
+        game.Run("wait 0.1");
+        Assert.Empty(bg.GetComponentsInChildren<ParticleLayerSet>());
+
         game.Run("click PackItem2", "wait 1");
         Assert.Contains("CurrentLevelTxt: \"Level 2\"", game.Screen());
         Assert.Empty(FrameRunner.Errors);

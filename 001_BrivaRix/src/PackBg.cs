@@ -17,6 +17,12 @@ public class PackBg : MonoBehaviour
     public void InitBg(string bgResouseId,bool isLock,int effect=0)
     {
         PackBgResouseId = bgResouseId;
+        // A pooled background drops the effect of its earlier use.
+        if (EffectObj != null)
+        {
+            Destroy(EffectObj);
+            EffectObj = null;
+        }
         if (ResourceManager.TexturePool.ContainsKey(bgResouseId))
         {
             Bg.texture = ResourceManager.TexturePool[bgResouseId].texture;
