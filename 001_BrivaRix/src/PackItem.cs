@@ -145,7 +145,8 @@ public class PackItem : MonoBehaviour
             HasPassedBtn.GetComponent<Image>().sprite = ResourceManager.TexturePool["MapUI_CurrentStage"];
             HasPassedBtn.GetComponent<Animator>().enabled = true;
             HasPassedBtn.GetComponent<Image>().SetNativeSize();
-            // Listeners add up, so each call adds another handler.
+            // Earlier handlers are dropped, so a click only opens coming soon.
+            HasPassedBtn.onClick.RemoveAllListeners();
             HasPassedBtn.onClick.AddListener(() =>
             {
                 MonoSingleton<GameViewController>.Instance.Show("ComingSoonUI");

@@ -68,7 +68,8 @@ public class RateLuck : MonoBehaviour
         currentCoinObj.transform.localScale = Vector3.one;
         AudioManager.Instance.PlayAudio("openBox");
 
-        // Listener is added on every InitUI call, so reusing the window stacks handlers.
+        // Listener is set on every InitUI call; the one of an earlier showing is dropped first.
+        OkBtn.onClick.RemoveAllListeners();
         OkBtn.onClick.AddListener(() =>
         {
             Destroy(currentCoinObj);

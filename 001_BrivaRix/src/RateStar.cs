@@ -26,14 +26,19 @@ public class RateStar : MonoBehaviour
 
     public void InitUI(int coinNum)
     {
-        // Listeners are added each InitUI, so reusing the window adds them again.
+        // Listeners are set each InitUI; those of an earlier showing are dropped first.
         if (CloseBtn != null)
+        {
+            CloseBtn.onClick.RemoveAllListeners();
             CloseBtn.onClick.AddListener(() => {
                 AudioManager.Instance.PlayAudio("s_click");
                 HiUIManager.Instance.Close(GameViewController.Instance.GetWindowData("RateUI"));
             });
+        }
 
         if (OkBtn != null)
+        {
+            OkBtn.onClick.RemoveAllListeners();
             OkBtn.onClick.AddListener(() => 
             {
                 gameObject.SetActive(false);
@@ -41,6 +46,7 @@ public class RateStar : MonoBehaviour
                 RateLuck.InitUI(coinNum, starCount);
                 RateLuck.gameObject.SetActive(true);
             });
+        }
 
         StarInit();
     }
@@ -57,6 +63,7 @@ public class RateStar : MonoBehaviour
                 Button button = stars[i];
                 if (button == null)
                     continue;
+                button.onClick.RemoveAllListeners();
                 button.onClick.AddListener(() =>
                 {
                     AudioManager.Instance.PlayAudio("s_click");

@@ -279,7 +279,8 @@ public class StartUI : UIWindowBase
 
     /// <summary>
     /// Shows the gift button while the offer is available. If it is already visible, only the
-    /// effect's sorting is refreshed, so the effect and click handler are added just once.
+    /// effect's sorting is refreshed; shown again after a hide, the effect and click handler of the
+    /// earlier showing are replaced.
     /// </summary>
     void ShowSpecialOfferGift()
     {
@@ -295,6 +296,10 @@ public class StartUI : UIWindowBase
                 return;
             }
             BuyBoxBg.gameObject.SetAct(true);
+            if (Gift)
+            {
+                Destroy(Gift);
+            }
             Gift = Instantiate(ResourceManager.EffectPool["StartUI_BuyBox_01"]);
             Gift.GetComponent<ParticleLayerSet>().TargetLayer = MaxSortingOrder;
             Gift.GetComponent<ParticleLayerSet>().SetTargetLowLayer();
@@ -303,6 +308,7 @@ public class StartUI : UIWindowBase
             Gift.transform.localRotation = Quaternion.identity;
             Gift.transform.localScale = Vector3.one;
 
+            BuyBoxBg.onClick.RemoveAllListeners();
             BuyBoxBg.onClick.AddListener(() =>
                         {
                             MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");

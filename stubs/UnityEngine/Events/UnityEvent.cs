@@ -48,6 +48,8 @@ namespace UnityEngine.Events
 
         private List<UnityAction> Listeners => listeners ?? (listeners = new List<UnityAction>());
         public void AddListener(UnityAction call) => Listeners.Add(call);
+        // Drops the listeners added by code; those set in a view stay.
+        public void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke()
         {
