@@ -98,7 +98,7 @@ public class SpecialOfferUI : UIWindowBase
 
     /// <summary>
     /// Picks the remove-ads layout only when the purchase includes it and the channel is not Apple;
-    /// the currency effect is created once, under whichever layout is active at that moment.
+    /// the currency effect is created once and moved under whichever layout is shown.
     /// </summary>
     void ChangeUIType(bool isRmAd, bool IsAppleChannel)
     {
@@ -111,6 +111,7 @@ public class SpecialOfferUI : UIWindowBase
                 SpecitlOffer = MonoSingleton<GameViewController>.Instance.CreateEffectObject(CurrencyADObj.transform, "SpecialOffer_Currency_01");
                 SpecitlOffer.transform.localPosition = new Vector3(0, -10, 0);
             }
+            SpecitlOffer.transform.SetParent(CurrencyADObj.transform, false);
         }
         else
         {
@@ -122,6 +123,7 @@ public class SpecialOfferUI : UIWindowBase
                 SpecitlOffer = MonoSingleton<GameViewController>.Instance.CreateEffectObject(CurrencyCommonObj.transform, "SpecialOffer_Currency_01");
                 SpecitlOffer.transform.localPosition = new Vector3(0, -10, 0);
             }
+            SpecitlOffer.transform.SetParent(CurrencyCommonObj.transform, false);
         }
     }
 
