@@ -341,14 +341,13 @@ public class SettingsUI : UIWindowBase
             SetSound(false);
         });
 
-        // Despite its name, this button is shown while notifications are off and turns them on,
-        // yet it also sends the close-notification analytics event.
+        // Despite its name, this button is shown while notifications are off and turns them on;
+        // the one shown while they are on turns them off and sends the close-notification event.
         NotificationCloseBtn.onClick.AddListener(() =>
         {
             GameViewController.Instance.SetNotificationEnable(true);
             MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
             SetNotification(true);
-            GTAController.GTACloseNotificationEvent();
         });
 
         NotificationOpenBtn.onClick.AddListener(() =>
@@ -356,6 +355,7 @@ public class SettingsUI : UIWindowBase
             GameViewController.Instance.SetNotificationEnable(false);
             MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
             SetNotification(false);
+            GTAController.GTACloseNotificationEvent();
         });
     }
 
