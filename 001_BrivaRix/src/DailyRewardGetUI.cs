@@ -78,8 +78,11 @@ public class DailyRewardGetUI : UIWindowBase
     }
     void DestroyFlyCoin()
     {
-        // flyCoin is never assigned here, so this call relies on it being set elsewhere.
-        Destroy(flyCoin.gameObject);
+        // flyCoin is never assigned here, so there may be no coin to remove.
+        if (flyCoin != null)
+        {
+            Destroy(flyCoin.gameObject);
+        }
     }
 
     /// <summary>

@@ -161,8 +161,8 @@ public class ShopItem : MonoBehaviour
     /// </summary>
     private void GetEffectObj()
     {
-        // A new effect is created on every call, and the reference to the previous one is
-        // overwritten.
+        // CreateEffectObject hands back the effect already under GoldCoinParent, so a reused row
+        // keeps one effect.
         effect = GameViewController.Instance.CreateEffectObject(this.GoldCoinParent, "ShopUI_Currency_01");
         effect.SetActive(true);
     }
@@ -213,7 +213,7 @@ public class ShopItem : MonoBehaviour
     /// <param name="renderLayer"></param>
     public void SetEffectObjLayer(int renderLayer)
     {
-        // Creates the effect before setting its layer, so each call also adds a new effect object.
+        // Gets the effect before setting its layer; a reused row gets its own effect back.
         GetEffectObj();
         if (effect != null)
         {

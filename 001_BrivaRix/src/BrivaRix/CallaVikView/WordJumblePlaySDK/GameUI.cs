@@ -489,7 +489,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
                 {
                     return 1;
                 }
-                return -1;
+                return x.tempWordData.Id < y.tempWordData.Id ? -1 : 0;
             });
             Tween tempTween = null;
             for (int i = 0, max = allCard.Count; i < max; i++)
