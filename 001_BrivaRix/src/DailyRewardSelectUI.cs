@@ -159,7 +159,8 @@ public class DailyRewardSelectUI : UIWindowBase
             ThirdToggle = RewardToggleList[2];
         }
 
-        // Effects are created again on every UIInit and parented to the toggles.
+        // Effects are fetched on every UIInit; CreateEffectObject hands back those already under
+        // the toggles.
         LoadEffect();
 
         GoldText.gameObject.SetActive(false);
