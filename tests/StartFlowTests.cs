@@ -100,6 +100,9 @@ public class StartFlowTests
         Assert.DoesNotContain("SpecialOfferUI", game.Screen());
         game.Run("click RecommendBtn");
         Assert.Contains("== SpecialOfferUI", game.Screen());
+        // A bottom banner lifts the offer by half its height.
+        AdsService.ShowBanner(BannerPosition.Bottom);
+        Assert.Equal(50, Driver.Find("TopObj").transform.localPosition.y);
         // The not-paid answer released the lock: a paid purchase goes through and closes the offer.
         IAPService.SetNextPurchasePaid();
         game.Run("click PurchaseBtn", "wait 3");

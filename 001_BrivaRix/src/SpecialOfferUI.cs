@@ -128,7 +128,7 @@ public class SpecialOfferUI : UIWindowBase
     }
 
     /// <summary>
-    /// Moves the top group by half the banner height, down for a bottom banner and up for a top
+    /// Moves the top group by half the banner height, up for a bottom banner and down for a top
     /// banner; it starts from zero so repeated calls do not add up.
     /// </summary>
     public override void ShowBanner(BannerType bannerType, float bannerHeight)
@@ -138,13 +138,13 @@ public class SpecialOfferUI : UIWindowBase
         {
             case BannerType.BottomBanner:
                 Vector3 topObj = TopObj.transform.localPosition;
-                topObj.y = -bannerHeight / 2f;
+                topObj.y = bannerHeight / 2f;
                 TopObj.transform.localPosition = topObj;
                 break;
             case BannerType.TopBanner:
 
                 Vector3 BgObj = TopObj.transform.localPosition;
-                BgObj.y = bannerHeight / 2f;
+                BgObj.y = -bannerHeight / 2f;
 
                 TopObj.transform.localPosition = BgObj;
                 break;
