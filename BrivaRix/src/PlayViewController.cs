@@ -1104,50 +1104,50 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     {
         // Every listed effect and any unlisted name get BaseLayer + 5. Only the guide effects are
         // set one above the guide canvas, so they draw over it.
-        int num = BaseLayer + 5;
+        int layer = BaseLayer + 5;
         switch (name)
         {
             case "PlayEffect_Combo_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayEffect_Combo_02":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayEffect_Combo_03":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayEffect_Combo_04":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayEffect_Combo_05":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayEffect_Theme_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayUI_Extra_Collect_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayUI_Extra_Full_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayUI_HintTips_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "PlayUI_SuperHint_Particle_01":
-                num = BaseLayer + 5;
+                layer = BaseLayer + 5;
                 break;
             case "Guide_Click_Effect_01":
-                num = Singleton<GuideController>.Instance.GetCanvasLayer() + 1;
+                layer = Singleton<GuideController>.Instance.GetCanvasLayer() + 1;
                 break;
             case "Guide_Drag_Effect_01":
-                num = Singleton<GuideController>.Instance.GetCanvasLayer() + 1;
+                layer = Singleton<GuideController>.Instance.GetCanvasLayer() + 1;
                 break;
             default:
                 break;
         }
         // The layer is written to the pooled template before an instance is fetched from the pool.
-        SetLayer(name, num);
+        SetLayer(name, layer);
     }
     private void SetLayer(string name, int baseLayerNumber)
     {
