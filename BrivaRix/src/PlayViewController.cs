@@ -768,9 +768,9 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
 
         WordCellPlayData first = tempFirstController.tempWordData;
         WordCellPlayData second = tempSecondController.tempWordData;
-        int state = first.Id;
+        int firstId = first.Id;
         first.Id = second.Id;
-        second.Id = state;
+        second.Id = firstId;
         tempFirstController.SetUI(first, lineLengthLibrary[first.Pos.x], now);
         tempSecondController.SetUI(second, lineLengthLibrary[second.Pos.x], now);
     }
