@@ -453,7 +453,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
             WordCellPlayData temp = data[i];
             // 遍历 这一遍已经更新的字符内容，如果是Extra就存储
             CardItemController tempCardItemController = allCard.Find(x => x.tempWordData.Id == temp.Id);
-            bool state = false;
+            bool isExtra = false;
             switch (temp.TempExtraState)
             {
                 case ExtraState.None:
@@ -470,7 +470,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
                     // An Extra card skips the state switch below. Its data is set to Hide and a
                     // pooled copy flies to the extra slot. After 1 second the real card is
                     // returned to its resting state.
-                    state = true;
+                    isExtra = true;
                     if (!extraLine.Contains(temp.Pos.x))
                     {
                         extraLine.Add(temp.Pos.x);
@@ -486,7 +486,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
                     break;
             }
             // 如果不是特殊效果，还有继续判断的机会
-            if (!state)
+            if (!isExtra)
             {
                 switch (temp.NowCardState)
                 {
