@@ -68,7 +68,6 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     /// <param name="gamePlayCtrl"></param>
     public void Init(IPlayController playController, PlayController gamePlayCtrl)
     {
-        RectTransform t = transform as RectTransform;
         tempPlayControllerNew = playController;
         tempPlayController = gamePlayCtrl;
     }
@@ -830,9 +829,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     public List<GuideCellController> GetMoveLayerCard()
     {
         // Returns a new empty list.
-        List<GuideCellController> cardList = new List<GuideCellController>();
-
-        return cardList;
+        return new List<GuideCellController>();
     }
     /// <summary>
     /// 指定ID地方块锁定到第二层次
