@@ -578,18 +578,18 @@ public class PlayController : IPlayController
         bool tCanUseItem = CanUseItem(ItemIDType.Cule);
         if (tCanUseItem)
         {
-            ClueUIData tUsedSuperHintUIData = new ClueUIData();
+            ClueUIData tUsedClueUIData = new ClueUIData();
             // The item is charged only when Clue actually opened something, and the callback fires
             // only then, so a failed clue leaves the player without feedback.
-            tUsedSuperHintUIData.State = GetLevelData().Clue();
-            if (tUsedSuperHintUIData.State)
+            tUsedClueUIData.State = GetLevelData().Clue();
+            if (tUsedClueUIData.State)
             {
                 UseItem(ItemIDType.Cule);
             }
-            tUsedSuperHintUIData.ThemeInfo = GetLevelData().GetNowTheme();
-            if (tUsedSuperHintUIData.State)
+            tUsedClueUIData.ThemeInfo = GetLevelData().GetNowTheme();
+            if (tUsedClueUIData.State)
             {
-                callBack.Invoke(tUsedSuperHintUIData);
+                callBack.Invoke(tUsedClueUIData);
                 TryFinishItemGuide();
             }
         }
