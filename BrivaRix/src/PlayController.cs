@@ -404,16 +404,16 @@ public class PlayController : IPlayController
         {
             tKeysCopy.Add(keys[i]);
         }
-        bool state = false;
+        bool solved = false;
         UseKeyUIData tempData = new UseKeyUIData();
         // Level logic runs on a thread-pool thread while the callback and guide calls below run
         // back on the caller's context after the await. Anything in this lambda must not touch
         // Unity objects.
         await Task.Run(() =>
         {
-            state = GetLevelData().UseKey(keys);
-            tempData.State = state;
-            if (state)
+            solved = GetLevelData().UseKey(keys);
+            tempData.State = solved;
+            if (solved)
             {
                 List<WordData> tempMap = this.GetLevelData().GetRefreshMap();
                 string tempAnserStr = string.Empty;
@@ -493,7 +493,7 @@ public class PlayController : IPlayController
         callBack.Invoke(tempData);
         // A match advances the card guide and a miss replays the hand hint, so the guide tracks
         // the player's progress.
-        if (state)
+        if (solved)
         {
             TryFinishCardGuide();
         }
@@ -634,14 +634,14 @@ public class PlayController : IPlayController
 
             // OwnSuperHint is read before SuperHint runs; when it is true, the super hint is given
             // without charging an item.
-            bool state = GetLevelData().OwnSuperHint();
+            bool ownSuperHint = GetLevelData().OwnSuperHint();
             List<int> tempKeys = GetLevelData().SuperHint();
             if (tempKeys != null)
             {
                 tUsedSuperHintUIData.IdList = tempKeys;
                 tUsedSuperHintUIData.Map = RunToCopyData(GetLevelData().GetRefreshMap());
 
-                if (!state)
+                if (!ownSuperHint)
                 {
                     UseItem(ItemIDType.SuperHint);
                 }
