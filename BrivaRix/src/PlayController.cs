@@ -126,8 +126,7 @@ public class PlayController : IPlayController
         {
             // Builds a full FinishUIData just to read ChooseWordList, which also calls SetPlayTime
             // on the history.
-            FinishUIData tSuccessUIData = FinishSuccessUI();
-            return tSuccessUIData.ChooseWordList;
+            return FinishSuccessUI().ChooseWordList;
         }
     }
 
@@ -231,7 +230,7 @@ public class PlayController : IPlayController
     {
         // The returned data is not used; this call is made for its Pass analytics event and play
         // time update.
-        FinishUIData tSuccessUIData = FinishSuccessUI(true);
+        FinishSuccessUI(true);
         gameControllerFroPlay.LevelCompleted(CurrentLevelId);
         gameControllerFroPlay.ShowGameViewUI("LevelCompleteUI");
     }
@@ -505,10 +504,7 @@ public class PlayController : IPlayController
 
      public GameStateType GetGameState()
     {
-        GameStateType tState = GameStateType.None;
-        tState = GetLevelData().GameFinish() ? GameStateType.Finsih : GameStateType.Gaming;
-        
-        return tState;
+        return GetLevelData().GameFinish() ? GameStateType.Finsih : GameStateType.Gaming;
     }
 
     public bool GetThemeState()
@@ -575,8 +571,7 @@ public class PlayController : IPlayController
 
     public void Clue(Action<ClueUIData> callBack)
     {
-        bool tCanUseItem = CanUseItem(ItemIDType.Cule);
-        if (tCanUseItem)
+        if (CanUseItem(ItemIDType.Cule))
         {
             ClueUIData tUsedClueUIData = new ClueUIData();
             // The item is charged only when Clue actually opened something, and the callback fires
@@ -602,8 +597,7 @@ public class PlayController : IPlayController
 
     public void Hint(Action<HintUIData> callBack)
     {
-        bool tCanUseItem = CanUseItem(ItemIDType.Hint);
-        if (tCanUseItem)
+        if (CanUseItem(ItemIDType.Hint))
         {
             HintUIData tUsedHintUIData = new HintUIData();
             List<int> tempKeys = GetLevelData().Hint();
@@ -627,8 +621,7 @@ public class PlayController : IPlayController
 
     public void SuperHint(Action<SuperHintUIData> callBack)
     {
-        bool tCanUseItem = CanUseItem(ItemIDType.SuperHint);
-        if (tCanUseItem)
+        if (CanUseItem(ItemIDType.SuperHint))
         {
             SuperHintUIData tUsedSuperHintUIData = new SuperHintUIData();
 
@@ -661,8 +654,7 @@ public class PlayController : IPlayController
 
     public async Task Shuffle(Action<List<WordCellPlayData>> callBack)
     {
-        bool tCanUseItem = CanUseItem(ItemIDType.Shuffle);
-        if (tCanUseItem)
+        if (CanUseItem(ItemIDType.Shuffle))
         {
             List<WordCellPlayData> tUEData = new List<WordCellPlayData>();
             await Task.Run(() =>
@@ -769,8 +761,7 @@ public class PlayController : IPlayController
         {
             tPlayControllerSaveData.FinishData = playInfoHistory.GetSaveData();
         }
-        string info = JsonConvert.SerializeObject(tPlayControllerSaveData, tempJsonSerializerSettings);
-        return info;
+        return JsonConvert.SerializeObject(tPlayControllerSaveData, tempJsonSerializerSettings);
     }
 
     void SetPlaySaveData(string info)
