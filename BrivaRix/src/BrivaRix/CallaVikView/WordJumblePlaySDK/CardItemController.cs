@@ -562,14 +562,13 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
 
         StateShowInfo GetNowShowState()
         {
-            StateShowInfo show = new StateShowInfo()
+            return new StateShowInfo()
             {
                 tempLabelColor = infoLabel.color,
                 tempBgSprite = background.sprite,
                 bgColor = background.color,
                 showOutLine = outLineImage.gameObject.activeSelf
             };
-            return show;
         }
 
         void SetShowInfo(StateShowInfo show)
@@ -601,8 +600,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
 
         public void MakeMoveUp()
         {
-            Vector3 temResult = GetPosInfo(tempWordData.Pos, tempXLength);
-            float y = temResult.y;
+            float y = GetPosInfo(tempWordData.Pos, tempXLength).y;
             selfRectTransform.sizeDelta = new Vector2(selfRectTransform.sizeDelta.x, baseHeight + moveUpLength * 2);
             // Moves the card behind its siblings so the card being dragged stays on top.
             if (transform.parent.childCount == 2)
