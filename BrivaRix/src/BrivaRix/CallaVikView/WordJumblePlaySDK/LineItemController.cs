@@ -78,35 +78,35 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
 
         void SetPos()
         {
-            float temp = 0;
+            float yBegin = 0;
             // Fewer rows get a larger offset that re-centres the block: with 2 rows it shifts by a
             // whole cell plus 66, with 3 rows by half of that. Any other count gets no offset.
             switch (lineCount)
             {
                 case 2:
-                    temp = 66 + JumbleConfigMgr.Instance.cellH;
+                    yBegin = 66 + JumbleConfigMgr.Instance.cellH;
                     break;
                 case 3:
-                    temp = 33 + JumbleConfigMgr.Instance.cellH * 0.5f;
+                    yBegin = 33 + JumbleConfigMgr.Instance.cellH * 0.5f;
                     break;
                 case 4:
-                    temp = 0;
+                    yBegin = 0;
                     break;
                 default:
                     break;
             }
-            float tempTotal = 0;
+            float width = 0;
             float forPosY = 0;
             // Row 0 sits lowest and each later row moves up by one cell height plus the yLen gap;
             // for example, with 4 rows, cellH 100 and yLen 20, row 2 lands at 0 + 2 * 120 - 333 +
             // 14 = -79.
-            forPosY = temp + (templineNumber) * (JumbleConfigMgr.Instance.yLen + JumbleConfigMgr.Instance.cellH) - 333 + 14;
+            forPosY = yBegin + (templineNumber) * (JumbleConfigMgr.Instance.yLen + JumbleConfigMgr.Instance.cellH) - 333 + 14;
             myTransform.anchoredPosition = new Vector2(0, forPosY);
 
             // Width follows the row's tile count, so 5 tiles at an onceAdd of 80 give 5 * 80 + 12
             // = 412.
-            tempTotal = tempChildCount * JumbleConfigMgr.Instance.onceAdd + 12;
-            myTransform.sizeDelta = new Vector2(tempTotal, JumbleConfigMgr.Instance.cellH + 18);
+            width = tempChildCount * JumbleConfigMgr.Instance.onceAdd + 12;
+            myTransform.sizeDelta = new Vector2(width, JumbleConfigMgr.Instance.cellH + 18);
         }
 
 
