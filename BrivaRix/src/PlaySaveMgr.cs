@@ -20,11 +20,11 @@ public class PlaySaveMgr : MonoSingleton<PlaySaveMgr>
     }
 
     /// <summary>
-    /// Despite its name, the flag is true when the app is paused, which is when data is saved.
+    /// The flag is true when the app is paused, which is when data is saved.
     /// </summary>
-    private void OnApplicationPause( bool isFocus )
+    private void OnApplicationPause( bool isPaused )
     {
-        if( isFocus )
+        if( isPaused )
         {
             Save();
         }
