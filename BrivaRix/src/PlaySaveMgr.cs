@@ -80,7 +80,6 @@ public class PlaySaveMgr : MonoSingleton<PlaySaveMgr>
     public string ReadData()
     {
         SetPath();
-        string data = Tool_File.ReadText( path );
-        return data;
+        return Tool_File.ReadText( path );
     }
 }
