@@ -81,8 +81,7 @@ namespace BrivaRix.HiGame.View
             }
             else
             {
-                var FacebookLoginReward = gameController.GetFacebookLoginReward();
-                startUIData.FBConnectReward = FacebookLoginReward[ItemIDType.Coins];
+                startUIData.FBConnectReward = gameController.GetFacebookLoginReward()[ItemIDType.Coins];
                 startUIData.CurrentLevelId = gameController.MaxLevelId;
                 startUIData.Gold = gameController.ItemDB[ItemIDType.Coins];
                 startUIData.IsFBLogin = gameController.IsFacebookLoggedIn;
@@ -144,14 +143,12 @@ namespace BrivaRix.HiGame.View
                 // replaying an already rewarded level hides the progress bar and shows zero.
                 if (gameController.MaxRewardLevelId < levelId)
                 {
-                    List<RewardItem> LevelRewardItemList = GetLevel(levelId - 1).RewardItemList;
-                    levelCompleteUIData.Reward = GetRewardGoldCount(LevelRewardItemList);
+                    levelCompleteUIData.Reward = GetRewardGoldCount(GetLevel(levelId - 1).RewardItemList);
                     // Compares the level id with the chapter's last level id taken modulo 300000,
                     // so the chapter bonus is added only on the chapter's final level.
                     if ((levelId - 1) == GetChapter(levelId - 1).MaxLevel.SubjectId % 300000)
                     {
-                        List<RewardItem> ChapterRewardItemList = GetChapter(levelId - 1).ChapterInfo.RewardItemList;
-                        levelCompleteUIData.Reward += GetRewardGoldCount(ChapterRewardItemList);
+                        levelCompleteUIData.Reward += GetRewardGoldCount(GetChapter(levelId - 1).ChapterInfo.RewardItemList);
                     }
                 }
                 else
