@@ -916,23 +916,23 @@ namespace BrivaRix.HiGame.View
 
         public Chapter GetChapter(int levelId)
         {
-            var e = GetLevel(levelId);
-            if (e != null)
+            var level = GetLevel(levelId);
+            if (level != null)
             {
-                return gameController.GetChapter(e);
+                return gameController.GetChapter(level);
             }
             return null;
         }
 
         public Pack GetPack(int levelId)
         {
-            var e = GetLevel(levelId);
-            if (e != null)
+            var level = GetLevel(levelId);
+            if (level != null)
             {
-                var f = gameController.GetChapter(e);
-                if (f != null)
+                var chapter = gameController.GetChapter(level);
+                if (chapter != null)
                 {
-                    return gameController.GetPack(f);
+                    return gameController.GetPack(chapter);
                 }
             }
             return null;
