@@ -490,10 +490,10 @@ namespace BrivaRix.HiGame.View
 
         public bool CheckSpecialOfferShow()
         {
-            var d = gameController.GetLevel(gameController.MaxLevelId);
+            var maxLevel = gameController.GetLevel(gameController.MaxLevelId);
             // SubjectId % 100000 > 1 means the player's current chapter is past the first one; the
             // offer is never shown in the first chapter.
-            if ((gameController.GetChapter(d).ChapterInfo.SubjectId % 100000 > 1) && gameController.GetOnceIAPRecommend() != null)
+            if ((gameController.GetChapter(maxLevel).ChapterInfo.SubjectId % 100000 > 1) && gameController.GetOnceIAPRecommend() != null)
             {
                 return true;
             }
@@ -501,8 +501,8 @@ namespace BrivaRix.HiGame.View
         }
         public bool CheckRewardShow()
         {
-            var d = gameController.GetLevel(gameController.MaxLevelId);
-            if ((gameController.GetChapter(d).ChapterInfo.SubjectId % 100000 > 1) && gameController.GetDailyReward() != null && gameController.GetDailyReward().Count > 0)
+            var maxLevel = gameController.GetLevel(gameController.MaxLevelId);
+            if ((gameController.GetChapter(maxLevel).ChapterInfo.SubjectId % 100000 > 1) && gameController.GetDailyReward() != null && gameController.GetDailyReward().Count > 0)
             {
                 return true;
             }
