@@ -424,9 +424,9 @@ namespace BrivaRix.HiGame.View
         }
         public FaceBookLoadingUIData GetFacebookLoadingUIData()
         {
-            FaceBookLoadingUIData fB = new FaceBookLoadingUIData();
-            fB.IsFacebookLoggedIn = gameController.IsFacebookLoggedIn;
-            return fB;
+            FaceBookLoadingUIData faceBookLoadingUIData = new FaceBookLoadingUIData();
+            faceBookLoadingUIData.IsFacebookLoggedIn = gameController.IsFacebookLoggedIn;
+            return faceBookLoadingUIData;
         }
         public Dictionary<ItemIDType, int> GetItemDB()
         {
