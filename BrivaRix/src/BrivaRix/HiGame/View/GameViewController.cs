@@ -164,11 +164,11 @@ namespace BrivaRix.HiGame.View
         /// Sums nothing; returns the Count of the first Coins entry only, or 0 for a null list or
         /// when no Coins entry exists.
         /// </summary>
-        private int GetRewardGoldCount(List<RewardItem> list)
+        private int GetRewardGoldCount(List<RewardItem> rewardItems)
         {
-            if (list != null)
+            if (rewardItems != null)
             {
-                RewardItem reward = list.Find(t => t.ItemId == (int)ItemIDType.Coins);
+                RewardItem reward = rewardItems.Find(t => t.ItemId == (int)ItemIDType.Coins);
                 if (reward != null)
                 {
                     return reward.Count;
@@ -508,9 +508,9 @@ namespace BrivaRix.HiGame.View
             }
             return false;
         }
-        public void OpenRewardPackage(Dictionary<ItemIDType, int> keyValuePairs)
+        public void OpenRewardPackage(Dictionary<ItemIDType, int> reward)
         {
-            gameController.OpenRewardPackage(keyValuePairs);
+            gameController.OpenRewardPackage(reward);
         }
 
         public TopTipsUI ShowTopTipsUI(Transform parentTransform)
