@@ -588,9 +588,9 @@ namespace BrivaRix.HiGame.View
         }
         public void RequestIPCountry(Action connectSuccess, Action connectFaild)
         {
-            gameController.RequestIPCountry((callback) =>
+            gameController.RequestIPCountry((connected) =>
             {
-                if (callback)
+                if (connected)
                 {
                     connectSuccess();
                 }
@@ -661,9 +661,9 @@ namespace BrivaRix.HiGame.View
             Debug.Log("Connect FB");
             if (!gameController.IsFacebookLoggedIn)
             {
-                gameController.FacebookLogIn(e =>
+                gameController.FacebookLogIn(loggedIn =>
                 {
-                    Debug.Log(e.ToString());
+                    Debug.Log(loggedIn.ToString());
 
                     // The start screen is refreshed on every login callback, success or failure,
                     // so its Facebook state and reward text stay current.
