@@ -1021,17 +1021,17 @@ namespace BrivaRix.HiGame.View
             {
                 if (ResourceManager.EffectPool.ContainsKey(name))
                 {
-                    GameObject obj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool[name]);
-                    if (obj != null)
+                    GameObject effectObj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool[name]);
+                    if (effectObj != null)
                     {
-                        obj.name = name;
-                        obj.transform.SetParent(parent);
+                        effectObj.name = name;
+                        effectObj.transform.SetParent(parent);
                         // First sibling so the effect renders behind the parent's other children.
-                        obj.transform.SetAsFirstSibling();
-                        obj.transform.localPosition = Vector3.zero;
-                        obj.transform.localScale = Vector3.one;
+                        effectObj.transform.SetAsFirstSibling();
+                        effectObj.transform.localPosition = Vector3.zero;
+                        effectObj.transform.localScale = Vector3.one;
                     }
-                    return obj;
+                    return effectObj;
                 }
                 UnityEngine.Debug.Log("EffectPool not contion " + name + "key");
             }
