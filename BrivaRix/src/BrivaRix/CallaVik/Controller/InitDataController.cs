@@ -55,11 +55,11 @@ namespace BrivaRix.CallaVik.Controller
                 string[] openLevelArray = gameControllerFroPlay.GetOpenItemConfigString.Split('|');
                 for (int i = 0, iMax = openLevelArray.Length; i < iMax; i++)
                 {
-                    var temp = openLevelArray[i].Split('_');
-                    if (temp.Length == 2)
+                    var entryParts = openLevelArray[i].Split('_');
+                    if (entryParts.Length == 2)
                     {
-                        int tempItemType = System.Convert.ToInt32(temp[0]);
-                        int tempLevel = System.Convert.ToInt32(temp[1]);
+                        int tempItemType = System.Convert.ToInt32(entryParts[0]);
+                        int tempLevel = System.Convert.ToInt32(entryParts[1]);
                         switch ((ItemIDType)tempItemType)
                         {
                             case ItemIDType.id_100001:
