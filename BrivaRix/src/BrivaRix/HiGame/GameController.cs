@@ -285,17 +285,17 @@ namespace BrivaRix.HiGame
 
         public List<string> Keys
         {
-            get { return ((IPlayController) playController).Keys; }
+            get { return playController.Keys; }
         }
 
         public bool IsShowClue
         {
-            get { return ((IPlayController) playController).IsShowClue; }
+            get { return playController.IsShowClue; }
         }
 
         public bool IsShowProcessBar
         {
-            get { return ((IPlayController) playController).IsShowProcessBar; }
+            get { return playController.IsShowProcessBar; }
         }
 
         public string Clue
@@ -305,7 +305,7 @@ namespace BrivaRix.HiGame
 
         public LevelCompleteUIType LevelCompleteUIType
         {
-            get { return ((IPlayController) playController).LevelCompleteUIType; }
+            get { return playController.LevelCompleteUIType; }
         }
         #endregion
 
