@@ -29,7 +29,7 @@ public class GuideUIController : UIWindowBase
     private GameGuideInfo guideInfo;
     private List<GuideCellController> moveLayerItem;
     private Tween handTwen;
-    private Coroutine handIEnumerator;
+    private Coroutine handCoroutine;
     private GameObject handEffect;
     private float gameScale = 1f;
     public BannerAdPosType BannerType;
@@ -298,10 +298,10 @@ public class GuideUIController : UIWindowBase
             handTwen.Kill(false);
             handTwen = null;
         }
-        if (handIEnumerator != null)
+        if (handCoroutine != null)
         {
-            StopCoroutine(handIEnumerator);
-            handIEnumerator = null;
+            StopCoroutine(handCoroutine);
+            handCoroutine = null;
         }
         if (handEffect != null)
         {
@@ -326,10 +326,10 @@ public class GuideUIController : UIWindowBase
         if (moveLayerItem.Count > 1)
         {
             Hand.rectTransform.anchoredPosition = moveLayerItem[0].SelfRectTransform.anchoredPosition;
-            var tempParent = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Drag_Effect_01");
-            if (tempParent != null)
+            var effect = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Drag_Effect_01");
+            if (effect != null)
             {
-                handEffect = tempParent.gameObject;
+                handEffect = effect.gameObject;
             }
             // OnComplete restarts from the first item, so the drag loops until the tween is
             // killed.
@@ -357,10 +357,10 @@ public class GuideUIController : UIWindowBase
 
             // Each loop adds a new effect and keeps only the latest in handEffect, so only that
             // one is destroyed later.
-            Transform temp = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Click_Effect_01");
-            if (temp != null)
+            Transform effect = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Click_Effect_01");
+            if (effect != null)
             {
-                handEffect = temp.gameObject;
+                handEffect = effect.gameObject;
             }
             yield return Yielders.GetWaitForSeconds(0.7f);
         }
@@ -381,12 +381,12 @@ public class GuideUIController : UIWindowBase
         // Makes the hand image invisible, so only the arrow effect shows; CloseHandAnimation
         // restores white.
         HandImage.color = new Color(1, 1, 1, 0);
-        Transform temp = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Arrow_Effect_01");
-        if (temp != null)
+        Transform effect = PlayViewController.Instance.AddParticle(Hand.rectTransform, "Guide_Arrow_Effect_01");
+        if (effect != null)
         {
-            RectTransform newTransform = temp as RectTransform;
+            RectTransform newTransform = effect as RectTransform;
             newTransform.anchoredPosition = new Vector2(0, 10);
-            handEffect = temp.gameObject;
+            handEffect = effect.gameObject;
         }
     }
     private GuideCellController GetHandTarget()
