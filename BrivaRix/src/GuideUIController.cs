@@ -106,14 +106,14 @@ public class GuideUIController : UIWindowBase
             Canvas[] allCanvas = canvasScaler.transform.GetComponentsInChildren<Canvas>();
             for (int i = 0, length = allCanvas.Length; i < length; i++)
             {
-                var temp = allCanvas[i];
+                var canvas = allCanvas[i];
                 // A destroyed Unity object compares equal to null, so this skips canvases already
                 // destroyed.
-                if (temp != null && temp.gameObject != null)
+                if (canvas != null && canvas.gameObject != null)
                 {
-                    if (layer < temp.sortingOrder)
+                    if (layer < canvas.sortingOrder)
                     {
-                        layer = temp.sortingOrder;
+                        layer = canvas.sortingOrder;
                     }
                 }
             }
@@ -240,12 +240,12 @@ public class GuideUIController : UIWindowBase
         {
             for (int i = 0, length = moveLayerItem.Count; i < length; i++)
             {
-                var temp = moveLayerItem[i];
-                if (temp != null)
+                var cell = moveLayerItem[i];
+                if (cell != null)
                 {
                     // Original placement is saved before moving, so Clean can restore it.
-                    temp.SetSourceDataBeforeLeave();
-                    temp.MoveLayer(GameLayer, SelfCanvas.sortingOrder);
+                    cell.SetSourceDataBeforeLeave();
+                    cell.MoveLayer(GameLayer, SelfCanvas.sortingOrder);
                 }
             }
         }
@@ -411,10 +411,10 @@ public class GuideUIController : UIWindowBase
         {
             for (int i = 0, length = moveLayerItem.Count; i < length; i++)
             {
-                var temp = moveLayerItem[i];
-                if (temp != null)
+                var cell = moveLayerItem[i];
+                if (cell != null)
                 {
-                    temp.ResetToSource();
+                    cell.ResetToSource();
                 }
             }
         }
