@@ -96,16 +96,16 @@ public class GuideController : Singleton<GuideController>
         var dictData = JsonConvert.DeserializeObject<Dictionary<int, GuideConfigInfo>>( tempJsonStr );
         foreach( var item in dictData )
         {
-            var tempKeyValue = item.Value;
+            var config = item.Value;
             // The dictionary key is the authoritative guide ID; any ID inside the JSON value is
             // overwritten.
-            tempKeyValue.ID = item.Key;
+            config.ID = item.Key;
             GameGuideInfo tempGuideInfo = new GameGuideInfo();
-            tempGuideInfo.ID = tempKeyValue.ID;
-            tempGuideInfo.TargetLevelId = tempKeyValue.TargetLevelId;
+            tempGuideInfo.ID = config.ID;
+            tempGuideInfo.TargetLevelId = config.TargetLevelId;
             // Only level guides (EventType 0) widen the min/max range; they start at 1000 and 1,
             // so with no level guides neither analytics level can match a real entry.
-            if( tempKeyValue.EventType == 0 )
+            if( config.EventType == 0 )
             {
                 if( minGuideLevel > tempGuideInfo.TargetLevelId )
                 {
@@ -116,18 +116,18 @@ public class GuideController : Singleton<GuideController>
                     maxGuideLevel = tempGuideInfo.TargetLevelId;
                 }
             }
-            tempGuideInfo.PanelPosY = tempKeyValue.PanelPosY;
-            tempGuideInfo.TalkInfo = tempKeyValue.TalkInfo;
-            tempGuideInfo.CloseButtonInfo = tempKeyValue.CloseButtonInfo;
-            tempGuideInfo.HandTargetCellId = tempKeyValue.HandTargetCellId;
-            tempGuideInfo.SendMoneyCount = tempKeyValue.SendMoneyCount;
-            tempGuideInfo.EventType = (GuideEventType)tempKeyValue.EventType;
-            tempGuideInfo.CloseType = (GameGuideInfo.GuideCloseType)tempKeyValue.CloseType;
-            tempGuideInfo.FinishState = tempKeyValue.FinishState == 1;
+            tempGuideInfo.PanelPosY = config.PanelPosY;
+            tempGuideInfo.TalkInfo = config.TalkInfo;
+            tempGuideInfo.CloseButtonInfo = config.CloseButtonInfo;
+            tempGuideInfo.HandTargetCellId = config.HandTargetCellId;
+            tempGuideInfo.SendMoneyCount = config.SendMoneyCount;
+            tempGuideInfo.EventType = (GuideEventType)config.EventType;
+            tempGuideInfo.CloseType = (GameGuideInfo.GuideCloseType)config.CloseType;
+            tempGuideInfo.FinishState = config.FinishState == 1;
 
             // MoveLayerCellId is "1" or "1#2#3"; empty segments such as from "1##2" or a trailing
             // '#' are skipped, and a non-numeric segment throws.
-            string[] idArray = tempKeyValue.MoveLayerCellId.Split( '#' );
+            string[] idArray = config.MoveLayerCellId.Split( '#' );
             if( idArray.Length > 0 )
             {
                 tempGuideInfo.MoveLayerCellId.Clear();
@@ -142,22 +142,22 @@ public class GuideController : Singleton<GuideController>
             
             // Guides are grouped per level or per event type in JSON order, and that order decides
             // which unfinished step is shown next.
-            if( tempKeyValue.EventType == 0 )
+            if( config.EventType == 0 )
             {
                 //加入关卡对应的提示内容
-                if( levelGuideInfo.ContainsKey( tempKeyValue.TargetLevelId ) )
+                if( levelGuideInfo.ContainsKey( config.TargetLevelId ) )
                 {
-                    levelGuideInfo[tempKeyValue.TargetLevelId].Add( tempGuideInfo );
+                    levelGuideInfo[config.TargetLevelId].Add( tempGuideInfo );
                 }
                 else
                 {
-                    levelGuideInfo.Add( tempKeyValue.TargetLevelId, new List<GameGuideInfo>() { tempGuideInfo } );
+                    levelGuideInfo.Add( config.TargetLevelId, new List<GameGuideInfo>() { tempGuideInfo } );
                 }
             }
             else
             {
                 //加入类型对应的提示内容
-                GuideEventType tempEventType = (GuideEventType)tempKeyValue.EventType;
+                GuideEventType tempEventType = (GuideEventType)config.EventType;
                 if( eventGuideInfo.ContainsKey( tempEventType ) )
                 {
                     eventGuideInfo[tempEventType].Add( tempGuideInfo );
