@@ -105,7 +105,7 @@ public class GuideController : Singleton<GuideController>
             tempGuideInfo.TargetLevelId = config.TargetLevelId;
             // Only level guides (EventType 0) widen the min/max range; they start at 1000 and 1,
             // so with no level guides neither analytics level can match a real entry.
-            if( config.EventType == 0 )
+            if( config.EventType == (int)GuideEventType.LevelEvent )
             {
                 if( minGuideLevel > tempGuideInfo.TargetLevelId )
                 {
@@ -142,7 +142,7 @@ public class GuideController : Singleton<GuideController>
             
             // Guides are grouped per level or per event type in JSON order, and that order decides
             // which unfinished step is shown next.
-            if( config.EventType == 0 )
+            if( config.EventType == (int)GuideEventType.LevelEvent )
             {
                 //加入关卡对应的提示内容
                 if( levelGuideInfo.ContainsKey( config.TargetLevelId ) )
