@@ -586,8 +586,7 @@ public class GuideController : Singleton<GuideController>
             tempSaveInfo.FinishState = SvaeDataUseGuideArrayFinishState( tempArray );
             tempData.EventSaveData.Add( tempSaveInfo );
         }
-        string tempStr = JsonConvert.SerializeObject( tempData,tempJsonSerializerSettings );
-        return tempStr;
+        return JsonConvert.SerializeObject( tempData,tempJsonSerializerSettings );
     }
 
     /// <summary>
