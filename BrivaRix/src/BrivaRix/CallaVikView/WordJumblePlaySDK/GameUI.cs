@@ -271,20 +271,20 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         {
             // Shown buttons fill slots from the right at x = 244, 76, -92, in the order super
             // hint, hint, clue; hidden ones leave no gap.
-            int num = 0;
+            int slot = 0;
             if (playUIData.SuperHintShow)
             {
-                SuperHintBtn.anchoredPosition = new Vector2(244 - 168 * num, SuperHintBtn.anchoredPosition.y);
-                num++;
+                SuperHintBtn.anchoredPosition = new Vector2(244 - 168 * slot, SuperHintBtn.anchoredPosition.y);
+                slot++;
             }
             if (playUIData.HintShow)
             {
-                HintBtn.rectTransform.anchoredPosition = new Vector2(244 - 168 * num, HintBtn.rectTransform.anchoredPosition.y);
-                num++;
+                HintBtn.rectTransform.anchoredPosition = new Vector2(244 - 168 * slot, HintBtn.rectTransform.anchoredPosition.y);
+                slot++;
             }
             if (playUIData.ClueShow)
             {
-                ClueBtn.anchoredPosition = new Vector2(244 - 168 * num, ClueBtn.anchoredPosition.y);
+                ClueBtn.anchoredPosition = new Vector2(244 - 168 * slot, ClueBtn.anchoredPosition.y);
             }
         }
 
