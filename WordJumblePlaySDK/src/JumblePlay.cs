@@ -157,16 +157,16 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             }
 
             // 遍历所有的，是可以用的节点，将文字随机塞进去
-            int p = 0;
+            int letterIndex = 0;
             for (int i = 0, length = tempRunDataList.Count; i < length; i++)
             {
                 if (tempRunDataList[i].TouchEnable == true && tempRunDataList[i].NowCardState != CardState.Hint &&
                     tempRunDataList[i].NowCardState != CardState.SameHint)
                 {
                     // Works only while the letter pool, less the kept letters, matches the
-                    // number of cells dealt; a shortfall throws on tempChar[p].
-                    tempRunDataList[i].CellText = tempChar[p];
-                    p++;
+                    // number of cells dealt; a shortfall throws on tempChar[letterIndex].
+                    tempRunDataList[i].CellText = tempChar[letterIndex];
+                    letterIndex++;
                 }
             }
         }
@@ -341,13 +341,13 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             List<int> showId = new List<int>();
             List<WordData> tempCheckArray = TopUnFinishedLine();
-            WordShowInfo temp = WordRunDataToWordShowInfo(tempCheckArray);
-            if (temp != null)
+            WordShowInfo targetWord = WordRunDataToWordShowInfo(tempCheckArray);
+            if (targetWord != null)
             {
                 for (int i = 0, length = tempCheckArray.Count; i < length; i++)
                 {
                     WordData tempCheckCell = tempCheckArray[i];
-                    string tempChar = temp.WordInfo[i].ToString();
+                    string tempChar = targetWord.WordInfo[i].ToString();
                     if (tempCheckCell.TouchEnable == true && tempCheckCell.CellText != tempChar)
                     {
                         tempCheckCell.NowCardState = CardState.SameHint;
@@ -361,8 +361,8 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                             {
                                 if (x.Pos.x == tempCheckCell.Pos.x)
                                 {
-                                    if (temp.WordInfo.Length > x.Pos.y
-                                        && x.CellText == temp.WordInfo[x.Pos.y].ToString())
+                                    if (targetWord.WordInfo.Length > x.Pos.y
+                                        && x.CellText == targetWord.WordInfo[x.Pos.y].ToString())
                                     {
                                         // 如果其是一个正确的放置，那么跳过
                                         return false;
@@ -381,7 +381,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                             return false;
                         });
                         tempRunDataDic[tempData.Id].NowCardState = CardState.Hint;
-                        tempData.Answer = temp.WordInfo;
+                        tempData.Answer = targetWord.WordInfo;
                         showId.Add(tempData.Id);
                         break;
                     }
@@ -407,15 +407,15 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
 
             List<int> showId = new List<int>();
             List<WordData> tempCheckArray = TopUnFinishedLine();
-            WordShowInfo temp = WordRunDataToWordShowInfo(tempCheckArray);
-            if (temp != null)
+            WordShowInfo targetWord = WordRunDataToWordShowInfo(tempCheckArray);
+            if (targetWord != null)
             {
                 // 1.看一下当前的顶部消除位置，有没有已经放置了文字，如果有放置文字，展示！不认可没有放置文字的！！！也有一部分是特例！！根据考验的地方选择目标文字
                 for (int i = 0, length = tempCheckArray.Count; i < length; i++)
                 {
                     WordData tempData = null;
                     if (tempCheckArray[i].TouchEnable == true &&
-                        tempCheckArray[i].CellText == temp.WordInfo[i].ToString())
+                        tempCheckArray[i].CellText == targetWord.WordInfo[i].ToString())
                     {
                         tempData = tempCheckArray[i];
                     }
@@ -426,7 +426,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                         tempRunDataDic[tempData.Id].NowCardState = CardState.SuperHint;
                         tempRunDataDic[tempData.Id].IndexOfSameStateCardArray = i;
                         tempRunDataDic[tempData.Id].SuperHintSortIndex = i;
-                        tempRunDataDic[tempData.Id].TargetSuperHintWord = temp.WordInfo;
+                        tempRunDataDic[tempData.Id].TargetSuperHintWord = targetWord.WordInfo;
                         showId.Add(tempData.Id);
                     }
                 }
@@ -439,7 +439,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                     // slots borrow the first free open card with the needed letter, and a miss
                     // there leaves tempData null and throws.
                     if (tempCheckArray[i].TouchEnable == false ||
-                        tempCheckArray[i].CellText == temp.WordInfo[i].ToString())
+                        tempCheckArray[i].CellText == targetWord.WordInfo[i].ToString())
                     {
                         tempData = tempCheckArray[i];
                     }
@@ -447,7 +447,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                     {
                         // 寻找第二轮符合预期的目标位置
                         tempData = tempRunDataList.Find(x => x.TouchEnable == true &&
-                                                             x.CellText == temp.WordInfo[i].ToString() &&
+                                                             x.CellText == targetWord.WordInfo[i].ToString() &&
                                                              showId.Contains(x.Id) == false);
                     }
 
@@ -456,7 +456,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                         tempRunDataDic[tempData.Id].NowCardState = CardState.SuperHint;
                         tempRunDataDic[tempData.Id].IndexOfSameStateCardArray = i;
                         tempRunDataDic[tempData.Id].SuperHintSortIndex = i;
-                        tempRunDataDic[tempData.Id].TargetSuperHintWord = temp.WordInfo;
+                        tempRunDataDic[tempData.Id].TargetSuperHintWord = targetWord.WordInfo;
                     }
 
                     // showId can hold the same id twice, since the first pass already added the
@@ -590,11 +590,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             List<WordData> result = new List<WordData>();
             // 从最顶上的行开始看起
-            for (int length = tempLineRunData.Count - 1; length >= 0; length--)
+            for (int row = tempLineRunData.Count - 1; row >= 0; row--)
             {
-                if (tempLineRunData.ContainsKey(length) == true)
+                if (tempLineRunData.ContainsKey(row) == true)
                 {
-                    result = IdArrayToRunArray(tempLineRunData[length]);
+                    result = IdArrayToRunArray(tempLineRunData[row]);
                     if (LineIsFinish(result) == false)
                     {
                         break;
@@ -694,7 +694,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             WordShowInfo result = null;
 
             // 将当前未完成的节点全部获取到
-            List<WordShowInfo> isFinish = AllAnswer.FindAll(x => x.Used == false && x.WordInfo.Length == arr.Count);
+            List<WordShowInfo> unusedWords = AllAnswer.FindAll(x => x.Used == false && x.WordInfo.Length == arr.Count);
 
             List<IndexAndChar> tempFindArray = new List<IndexAndChar>();
             // 遍历消除行的节点，加入到已有内容里
@@ -709,10 +709,10 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             }
 
             bool checkResult = true;
-            for (int i = 0, length = isFinish.Count; i < length; i++)
+            for (int i = 0, length = unusedWords.Count; i < length; i++)
             {
                 checkResult = true;
-                WordShowInfo check = isFinish[i];
+                WordShowInfo check = unusedWords[i];
                 for (int j = 0, checkLength = tempFindArray.Count; j < checkLength; j++)
                 {
                     IndexAndChar tempIndexAndChar = tempFindArray[j];
