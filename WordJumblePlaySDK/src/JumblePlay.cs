@@ -322,8 +322,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             WordData tempWordData = tempRunDataDic[id];
             List<WordData> tempArray = IdArrayToRunArray(tempLineRunData[tempWordData.Pos.x]);
-            string result = GetWordFormRunDataArray(tempArray);
-            return result;
+            return GetWordFormRunDataArray(tempArray);
         }
 
         public List<int> GetLineId(int id)
@@ -528,12 +527,10 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                 }
             }
 
-            JumblePlaySaveData result = new JumblePlaySaveData
+            return new JumblePlaySaveData
             {
                 WordInfo = AllAnswer, TempRunDataList = tempRunDataListCopy
             };
-
-            return result;
         }
 
         public void SetSaveData(JumblePlaySaveData data)
@@ -748,8 +745,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                 masterWordString.Append(arr[i].CellText);
             }
 
-            string result = masterWordString.ToString();
-            return result;
+            return masterWordString.ToString();
         }
 
         /// <summary>
