@@ -93,9 +93,9 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             List<T> result = new List<T>();
             while (array.Count > 0)
             {
-                int tempR = tempRandom.Next(0, array.Count);
-                result.Add(array[tempR]);
-                array.RemoveAt(tempR);
+                int index = tempRandom.Next(0, array.Count);
+                result.Add(array[index]);
+                array.RemoveAt(index);
             }
 
             return result;
@@ -250,7 +250,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             return (float) allInit;
         }
 
-        private int MakeMaxMutiple(List<int> targetArray)
+        private int LeastCommonMultiple(List<int> targetArray)
         {
             int result = 1;
             List<int> newList = new List<int>();
@@ -265,11 +265,11 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
                 {
                     if (i == 1)
                     {
-                        result = MakeMaxMutiple(newList[0], newList[1]);
+                        result = LeastCommonMultiple(newList[0], newList[1]);
                     }
                     else
                     {
-                        result = MakeMaxMutiple(result, newList[i]);
+                        result = LeastCommonMultiple(result, newList[i]);
                     }
                 }
             }
@@ -285,25 +285,25 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         /// <summary>
         /// 获取两个数的最大公倍数
         /// </summary>
-        /// <returns>The max mutiple.</returns>
+        /// <returns>The least common multiple.</returns>
         /// <param name="num1">Number1.</param>
         /// <param name="num2">Number2.</param>
-        private int MakeMaxMutiple(int num1, int num2)
+        private int LeastCommonMultiple(int num1, int num2)
         {
             // Least common multiple as a*b / gcd; 4 and 6 give 24 / 2 = 12. The product can
             // overflow int before the division.
             int result = num1 * num2;
-            result /= MakeMinCommon(num1, num2);
+            result /= GreatestCommonDivisor(num1, num2);
             return result;
         }
 
         /// <summary>
         /// 获取两个数的最小公约数
         /// </summary>
-        /// <returns>The min common.</returns>
+        /// <returns>The greatest common divisor.</returns>
         /// <param name="num1">Number1.</param>
         /// <param name="num2">Number2.</param>
-        private int MakeMinCommon(int num1, int num2)
+        private int GreatestCommonDivisor(int num1, int num2)
         {
             // Euclid's algorithm; num2 must not be 0, or the modulo throws.
             int result = num1 % num2; //大的数除以小的数，取余数
