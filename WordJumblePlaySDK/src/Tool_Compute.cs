@@ -119,9 +119,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             InitRandom();
             // max is exclusive, as with System.Random.Next.
-            int result = tempRandom.Next(min, max);
-
-            return result;
+            return tempRandom.Next(min, max);
         }
 
         public static Vector3Int GetRandomValue(List<Vector3Int> unUsedArray)
@@ -236,8 +234,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             // % keeps the sign of now, so 360 is added before the second %: -400 gives 320 and
             // -0.5 gives 359.5.
-            double allInit = (now % 360 + 360) % 360;
-            return (float) allInit;
+            return (now % 360 + 360) % 360;
         }
 
         /// <summary>
@@ -246,8 +243,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         public static float MakeAnglesTo180(float now)
         {
             // Wraps now + 180 into 0-360 and shifts it back, so 10 stays 10 and 190 gives -170.
-            double allInit = MakeAnglesTo360(now + 180) - 180;
-            return (float) allInit;
+            return MakeAnglesTo360(now + 180) - 180;
         }
 
         private int LeastCommonMultiple(List<int> targetArray)
