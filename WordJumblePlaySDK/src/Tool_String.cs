@@ -31,8 +31,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         {
             // The "0.00" format uses the current culture. For example, (1.5, 2, -3) gives
             // "1.50_2.00_-3.00" where the decimal mark is a dot.
-            string _temp = pos.x.ToString("0.00") + "_" + pos.y.ToString("0.00") + "_" + pos.z.ToString("0.00");
-            return _temp;
+            return pos.x.ToString("0.00") + "_" + pos.y.ToString("0.00") + "_" + pos.z.ToString("0.00");
         }
 
         /// <summary>
@@ -192,18 +191,16 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
             Byte[] _Byte = new Byte[1];
             // 1 maps to "a" and 26 to "z". The sum is cast to byte, and codes above 127 do not
             // decode as ASCII letters.
-            _Byte[0] = (byte)Convert.ToInt32(96 + UnitId);
-            string _str = Convert.ToString(System.Text.Encoding.ASCII.GetString(_Byte));
-            return _str;
+            _Byte[0] = (byte)(96 + UnitId);
+            return System.Text.Encoding.ASCII.GetString(_Byte);
         }
 
         public static string GetASCIIStringUpper(int UnitId)
         {
             Byte[] _Byte = new Byte[1];
             // 1 maps to "A" and 26 to "Z", since 64 is the code just before "A".
-            _Byte[0] = (byte)Convert.ToInt32(64 + UnitId);
-            string _str = Convert.ToString(System.Text.Encoding.ASCII.GetString(_Byte));
-            return _str;
+            _Byte[0] = (byte)(64 + UnitId);
+            return System.Text.Encoding.ASCII.GetString(_Byte);
         }
 
         public static DateTime GetDateTime(Hashtable data, string key)
@@ -273,7 +270,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         public static int GetIntToDown(float value)
         {
             // Rounds toward negative infinity: 2.9 gives 2 and -2.5 gives -3.
-            return (int)Math.Floor(Convert.ToDouble(value));
+            return (int)Math.Floor(value);
         }
 
         /// <summary>
@@ -284,7 +281,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
         public static int GetIntToTop(float value)
         {
             // Rounds toward positive infinity: 2.1 gives 3 and -2.5 gives -2.
-            return (int)Math.Ceiling(Convert.ToDouble(value));
+            return (int)Math.Ceiling(value);
         }
 
         public static string GetStringUTF8(string info)
@@ -298,8 +295,7 @@ namespace BrivaRix.CallaVik.WordJumblePlaySDK
 
         public static string GetStringUTF8(byte[] bytes)
         {
-            string temp = Encoding.UTF8.GetString(bytes);
-            return temp;
+            return Encoding.UTF8.GetString(bytes);
         }
     }
 }
