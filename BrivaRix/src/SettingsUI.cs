@@ -224,7 +224,7 @@ public class SettingsUI : UIWindowBase
     /// <summary>
     /// 后门按钮点击次数
     /// </summary>
-    private int backdoorFlag = 0;
+    private int backdoorTapCount = 0;
 
     #region UI初始化
 
@@ -243,11 +243,11 @@ public class SettingsUI : UIWindowBase
         // restarts; Closed also resets it, so the taps must fall within one opening of the window.
         BackDoorBtn.onClick.AddListener(() =>
         {
-            backdoorFlag += 1;
-            if (backdoorFlag >= 30)
+            backdoorTapCount += 1;
+            if (backdoorTapCount >= 30)
             {
                 ShowBackDoor();
-                backdoorFlag = 0;
+                backdoorTapCount = 0;
             }
         });
 
@@ -408,8 +408,8 @@ public class SettingsUI : UIWindowBase
         // A positive banner height counts as already in canvas units, so the safe-area inset is
         // used as is; otherwise the inset is scaled to a 1334-high reference, e.g. 1334/2668 = 0.5
         // on a 2668-pixel screen.
-        float extrHeiht = bannerHeight > 0.01f ? 1 : screenAdaptValue;
-        float safeAreaYMin = extrHeiht * (Screen.height - Screen.safeArea.yMax);
+        float insetScale = bannerHeight > 0.01f ? 1 : screenAdaptValue;
+        float safeAreaTopInset = insetScale * (Screen.height - Screen.safeArea.yMax);
 
         RectTransform rectTransform = BannerMovePanel.GetComponent<RectTransform>();
         switch (bannerType)
@@ -418,13 +418,13 @@ public class SettingsUI : UIWindowBase
             // safe-area inset, keeping it clear of both.
             case BannerType.ban_top:
                 rectTransform.offsetMin = Vector2.zero;
-                rectTransform.offsetMax = new Vector2(rectTransform.offsetMin.x, -bannerHeight - safeAreaYMin);
+                rectTransform.offsetMax = new Vector2(rectTransform.offsetMin.x, -bannerHeight - safeAreaTopInset);
                 break;
 
             // Bottom banner: offsetMax is set first, then offsetMin reads its current x and raises
             // the bottom edge by the banner height.
             case BannerType.ban_bottom:
-                rectTransform.offsetMax = new Vector2(0, 0 - safeAreaYMin);
+                rectTransform.offsetMax = new Vector2(0, 0 - safeAreaTopInset);
                 rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, bannerHeight);
                 break;
         }
@@ -439,7 +439,7 @@ public class SettingsUI : UIWindowBase
         // same position and alpha.
         ControlPosObj.transform.localPosition = startPostion;
         canvasGroup.alpha = 0;
-        backdoorFlag = 0;
+        backdoorTapCount = 0;
     }
 
     /// <summary>
