@@ -61,7 +61,7 @@ public class LevelCompleteUI : UIWindowBase
     private GameObject topEffect;
     private GameObject goldCoinEffect;
 
-    private Vector3 MoveBoXLastPosition;
+    private Vector3 rewardBoxStartPosition;
 
     private string levelCompleteTextPath = "JieSuan_01/Text";
 
@@ -218,7 +218,7 @@ public class LevelCompleteUI : UIWindowBase
         }
         // Saves the starting position of the box so that ResetUI can move it back after it has
         // slid.
-        MoveBoXLastPosition = RewardBox.localPosition;
+        rewardBoxStartPosition = RewardBox.localPosition;
     }
 
     public override void UIInit(IUIData data)
@@ -337,7 +337,7 @@ public class LevelCompleteUI : UIWindowBase
         // The box is deactivated and then reactivated, so it always ends up active before its
         // position is reset.
         RewardBox.gameObject.SetActive(true);
-        RewardBox.localPosition = MoveBoXLastPosition;
+        RewardBox.localPosition = rewardBoxStartPosition;
         ThemeObj.SetActive(false);
         WordRootObj.SetActive(false);
         NextBtnObj.SetActive(false);
@@ -481,8 +481,8 @@ public class LevelCompleteUI : UIWindowBase
             yield return new WaitForSeconds(0.025f);
             // Each step lerps from the value already displayed, so the count slows down as it
             // nears the balance, for example 100 toward 200 gives 110, then 128.
-            int dd = (int)Mathf.Lerp(int.Parse(GoldText.text), MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Item100001], time);
-            GoldText.text = dd.ToString();
+            int shownGold = (int)Mathf.Lerp(int.Parse(GoldText.text), MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Item100001], time);
+            GoldText.text = shownGold.ToString();
         }
         GoldText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Item100001].ToString();
     }

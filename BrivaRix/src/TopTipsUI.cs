@@ -190,58 +190,58 @@ public class TopTipsUI : MonoBehaviour
     {
         this.topTipUIType = uiType;
 
-        TopTipsUIData UItype = null;
+        TopTipsUIData uiData = null;
         switch (uiType)
         {
             case TopTipUIType.StartUI:
-                UItype = new TopTipsUIData();
-                UItype.HomeBtnShow = false;
-                UItype.SettingsBtnShow = true;
+                uiData = new TopTipsUIData();
+                uiData.HomeBtnShow = false;
+                uiData.SettingsBtnShow = true;
                 // On the start screen the map button stays hidden for both listed layouts. For any
                 // other layout it keeps its false default as well.
                 switch (MonoSingleton<GameViewController>.Instance.GetGameUIType())
                 {
                     case GameUIType.STARTUI_PACKUI_LEVELUI:
-                        UItype.MapBtnShow = false;
+                        uiData.MapBtnShow = false;
                         break;
                     case GameUIType.STARTUI_LEVELUI:
-                        UItype.MapBtnShow = false;
+                        uiData.MapBtnShow = false;
                         break;
                     default:
                         break;
                 }
 
-                UItype.AddGoldObjShow = true;
-                UItype.LevelShowObjShow = false;
-                UItype.RecommendShow = MonoSingleton<GameViewController>.Instance.CheckSpecialOfferShow();
+                uiData.AddGoldObjShow = true;
+                uiData.LevelShowObjShow = false;
+                uiData.RecommendShow = MonoSingleton<GameViewController>.Instance.CheckSpecialOfferShow();
                 break;
             //PackUI
             case TopTipUIType.PackUI:
-                UItype = new TopTipsUIData();
-                UItype.SettingsBtnShow = true;
-                UItype.AddGoldObjShow = true;
+                uiData = new TopTipsUIData();
+                uiData.SettingsBtnShow = true;
+                uiData.AddGoldObjShow = true;
 
-                UItype.MapBtnShow = false;
-                UItype.HomeBtnShow = true;
+                uiData.MapBtnShow = false;
+                uiData.HomeBtnShow = true;
 
-                UItype.RecommendShow = false;
-                UItype.LevelShowObjShow = false;
+                uiData.RecommendShow = false;
+                uiData.LevelShowObjShow = false;
                 break;
             //LevelUI
             case TopTipUIType.LevelUI:
-                UItype = new TopTipsUIData();
-                UItype.HomeBtnShow = false;
-                UItype.SettingsBtnShow = true;
+                uiData = new TopTipsUIData();
+                uiData.HomeBtnShow = false;
+                uiData.SettingsBtnShow = true;
                 // The map button shows only in the start, pack and level layout. The start and
                 // level layout has no pack screen, so home replaces it.
                 switch (MonoSingleton<GameViewController>.Instance.GetGameUIType())
                 {
                     case GameUIType.STARTUI_PACKUI_LEVELUI:
-                        UItype.MapBtnShow = true;
+                        uiData.MapBtnShow = true;
                         break;
                     case GameUIType.STARTUI_LEVELUI:
-                        UItype.MapBtnShow = false;
-                        UItype.HomeBtnShow = true;
+                        uiData.MapBtnShow = false;
+                        uiData.HomeBtnShow = true;
                         break;
                     default:
                         break;
@@ -249,9 +249,9 @@ public class TopTipsUI : MonoBehaviour
                 
                 // The level background image is hidden on every screen type, because only this
                 // case sets it and here it is false.
-                UItype.SetLevelBgShow = false;
-                UItype.AddGoldObjShow = true;
-                UItype.LevelShowObjShow = true;
+                uiData.SetLevelBgShow = false;
+                uiData.AddGoldObjShow = true;
+                uiData.LevelShowObjShow = true;
                 break;
         }
 
@@ -261,31 +261,31 @@ public class TopTipsUI : MonoBehaviour
 
  
         
-        // UItype is null only for a type with no case. Then every button keeps its current
+        // uiData is null only for a type with no case. Then every button keeps its current
         // visibility.
-        if (UItype != null)
+        if (uiData != null)
         {
             if (LevelBgImg != null)
-                LevelBgImg.gameObject.SetActive(UItype.SetLevelBgShow);
+                LevelBgImg.gameObject.SetActive(uiData.SetLevelBgShow);
 
             // The shop button follows the gold flag, which is true on every screen.
             if (ShopBtn != null)
-                ShopBtn.gameObject.SetActive(UItype.AddGoldObjShow);
+                ShopBtn.gameObject.SetActive(uiData.AddGoldObjShow);
 
             if (LevelShowObj != null)
-                LevelShowObj.SetActive(UItype.LevelShowObjShow);
+                LevelShowObj.SetActive(uiData.LevelShowObjShow);
 
             if (RecommendBtn != null)
-                RecommendBtn.gameObject.SetActive(UItype.RecommendShow);
+                RecommendBtn.gameObject.SetActive(uiData.RecommendShow);
 
             if (SettingsBtn != null)
-                SettingsBtn.gameObject.SetActive(UItype.SettingsBtnShow);
+                SettingsBtn.gameObject.SetActive(uiData.SettingsBtnShow);
 
             if (MapBtn != null)
-                MapBtn.gameObject.SetActive(UItype.MapBtnShow);
+                MapBtn.gameObject.SetActive(uiData.MapBtnShow);
 
             if (HomeBtn != null)
-                HomeBtn.gameObject.SetActive(UItype.HomeBtnShow);
+                HomeBtn.gameObject.SetActive(uiData.HomeBtnShow);
         }
 
 
@@ -335,8 +335,8 @@ public class TopTipsUI : MonoBehaviour
             yield return new WaitForSeconds(0.025f);
             // int.Parse needs the text to be a plain integer, as SetGoleCount writes it. The cast
             // truncates toward zero.
-            int dd = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.GoldCount],t );
-            GoleCountTxt.text = dd.ToString();
+            int shownGold = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.GoldCount],t );
+            GoleCountTxt.text = shownGold.ToString();
         }
         // The exact total is written at the end, because float steps of 0.1 may not sum to exactly
         // 1 and truncation can stop short.
