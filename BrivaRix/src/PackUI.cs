@@ -172,10 +172,10 @@ public class PackUI : UIWindowBase
         switch (bannerType)
         {
             case BannerType.LB:
-                Vector3 vector = TopObj.transform.localPosition;
-				vector.y = -bannerHeight;
+                Vector3 topPosition = TopObj.transform.localPosition;
+				topPosition.y = -bannerHeight;
 
-				TopObj.transform.localPosition = vector;
+				TopObj.transform.localPosition = topPosition;
                 break;
             default:
                 break;
@@ -228,9 +228,9 @@ public class PackUI : UIWindowBase
         //生成当前可进关卡关区路径图
         for (int i = 1; i <= pathMapCountTemp; i++)
         {
-            GameObject g = Instantiate(PahtMapPrefab, ContentParent);
-            g.name = "PathMap" + i;
-            PathMapItem pathMapItem = g.GetComponent<PathMapItem>();
+            GameObject pathMapObj = Instantiate(PahtMapPrefab, ContentParent);
+            pathMapObj.name = "PathMap" + i;
+            PathMapItem pathMapItem = pathMapObj.GetComponent<PathMapItem>();
             switch (currentUIData.PackStructureType)
             {
                 case PackStructureType.ExpandPack:
@@ -278,17 +278,17 @@ public class PackUI : UIWindowBase
             return;
         }
         //获取记录滑动距离
-        float conHeight = ContentParent.localPosition.y;
+        float scrollOffset = ContentParent.localPosition.y;
         //获取Content本身高度
         float contenHeight = ContentParent.GetComponent<RectTransform>().rect.height;
         //做差
-        float tempHeight = Mathf.Abs(Mathf.Abs(conHeight) - contenHeight);
+        float remainingHeight = Mathf.Abs(Mathf.Abs(scrollOffset) - contenHeight);
         // Adds a page when fewer than 500 units of content remain below the scrolled position; one
         // page is added per frame at most.
-        if (tempHeight < 500)
+        if (remainingHeight < 500)
         {
-            GameObject g = Instantiate(PahtMapPrefab, ContentParent);
-            PathMapItem pathMapItem = g.GetComponent<PathMapItem>();
+            GameObject pathMapObj = Instantiate(PahtMapPrefab, ContentParent);
+            PathMapItem pathMapItem = pathMapObj.GetComponent<PathMapItem>();
             pathMapItem.name = "PathMap" + (pathMapItemList.Count + 1);
             switch (currentUIData.PackStructureType)
             {
@@ -449,14 +449,14 @@ public class PackUI : UIWindowBase
             {
                 for (int j = 0; j < pathMapItemList[i].PackItemList.Count; j++)
                 {
-                    float e = SceenTopPos - pathMapItemList[i].PackItemList[j].transform.position.y;
-                    if (e >= 0 && e <= SceenTopPos - SceenDownPos)
+                    float distanceFromTop = SceenTopPos - pathMapItemList[i].PackItemList[j].transform.position.y;
+                    if (distanceFromTop >= 0 && distanceFromTop <= SceenTopPos - SceenDownPos)
                     {
                         // Items scale from 0.7 at the screen top to 0.9 at the bottom; halfway
                         // down gives 0.8.
-                        float f = 0.2f * (SceenTopPos - pathMapItemList[i].PackItemList[j].transform.position.y) / (SceenTopPos - SceenDownPos);
-                        float m = 0.7f + f;
-                        pathMapItemList[i].PackItemList[j].transform.localScale = new Vector3(m, m, m);
+                        float extraScale = 0.2f * (SceenTopPos - pathMapItemList[i].PackItemList[j].transform.position.y) / (SceenTopPos - SceenDownPos);
+                        float scale = 0.7f + extraScale;
+                        pathMapItemList[i].PackItemList[j].transform.localScale = new Vector3(scale, scale, scale);
                     }
                 }
             }
