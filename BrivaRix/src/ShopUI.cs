@@ -22,7 +22,7 @@ public class ShopUI : UIWindowBase
     [SerializeField] private CanvasGroup BlackBg;
 
     private ShopItemData firstOnceBuyItem;
-    private List<ShopItem> shopItemDataPool;
+    private List<ShopItem> shopItemPool;
 
     private CanvasGroup canvasGroup;
 
@@ -93,10 +93,10 @@ public class ShopUI : UIWindowBase
     /// </summary>
     void Update()
     {
-        if (shopItemDataPool != null)
+        if (shopItemPool != null)
         {
             CurrentHight = rectTransform.localPosition.y;
-            SetShopItemEffect(shopItemDataPool);
+            SetShopItemEffect(shopItemPool);
         }
     }
 
@@ -107,7 +107,7 @@ public class ShopUI : UIWindowBase
         // Reset before the opening animation; a later ShowBanner call can still move the target.
         endPostionY = 0f;
         ShopUIData shopUIData = (ShopUIData)UIData;
-        shopItemDataPool = new List<ShopItem>();
+        shopItemPool = new List<ShopItem>();
         // Rows are laid out in ascending Id order, so the list is sorted before items are created
         // or reused.
         shopUIData.ShopItems.Sort((ShopItemData x, ShopItemData y) =>
@@ -122,7 +122,7 @@ public class ShopUI : UIWindowBase
             if (shopItemObj != null)
             {
                 ShopItem shopItem = shopItemObj.GetComponent<ShopItem>();
-                shopItemDataPool.Add(shopItem);
+                shopItemPool.Add(shopItem);
             }
         }
 
@@ -153,27 +153,27 @@ public class ShopUI : UIWindowBase
 
             // Existing rows are reused by index; only rows beyond the current count are newly
             // created.
-            if (currentUIData.ShopItems.Count > shopItemDataPool.Count)
+            if (currentUIData.ShopItems.Count > shopItemPool.Count)
             {
                 for (int i = 0; i < currentUIData.ShopItems.Count; i++)
                 {
-                    if (i < shopItemDataPool.Count)
+                    if (i < shopItemPool.Count)
                     {
                         if (currentUIData.ShopItems[i].Id == firstOnceBuyItem?.Id)
                         {
-                            shopItemDataPool[i].InitUI(currentUIData.ShopItems[i], true);
+                            shopItemPool[i].InitUI(currentUIData.ShopItems[i], true);
                         }
                         else
                         {
-                            shopItemDataPool[i].InitUI(currentUIData.ShopItems[i]);
+                            shopItemPool[i].InitUI(currentUIData.ShopItems[i]);
                         }
-                        shopItemDataPool[i].SetShopUI(this);
+                        shopItemPool[i].SetShopUI(this);
                     }
                     else
                     {
                         GameObject shopItemObj = CreateShopItem(currentUIData.ShopItems[i], contentTransform);
                         ShopItem shopItem = shopItemObj.GetComponent<ShopItem>();
-                        shopItemDataPool.Add(shopItem);
+                        shopItemPool.Add(shopItem);
                     }
                 }
             }
@@ -181,24 +181,24 @@ public class ShopUI : UIWindowBase
             {
                 // Walks backwards so removing surplus rows does not shift the indexes still to be
                 // visited.
-                for (int i = shopItemDataPool.Count - 1; i >= 0; i--)
+                for (int i = shopItemPool.Count - 1; i >= 0; i--)
                 {
                     if (i < currentUIData.ShopItems.Count)
                     {
                         if (currentUIData.ShopItems[i].Id == firstOnceBuyItem?.Id)
                         {
-                            shopItemDataPool[i].InitUI(currentUIData.ShopItems[i], true);
+                            shopItemPool[i].InitUI(currentUIData.ShopItems[i], true);
                         }
                         else
                         {
-                            shopItemDataPool[i].InitUI(currentUIData.ShopItems[i]);
+                            shopItemPool[i].InitUI(currentUIData.ShopItems[i]);
                         }
-                        shopItemDataPool[i].SetShopUI(this);
+                        shopItemPool[i].SetShopUI(this);
                     }
                     else
                     {
-                        Destroy(shopItemDataPool[i].gameObject);
-                        shopItemDataPool.Remove(shopItemDataPool[i]);
+                        Destroy(shopItemPool[i].gameObject);
+                        shopItemPool.Remove(shopItemPool[i]);
                     }
                 }
 
@@ -237,12 +237,12 @@ public class ShopUI : UIWindowBase
     /// Takes a row from the pool, resets its transform under the content, and binds its data;
     /// returns null if the pool gives nothing.
     /// </summary>
-    GameObject CreateShopItem(ShopItemData shopItemData, Transform transfromObj)
+    GameObject CreateShopItem(ShopItemData shopItemData, Transform parent)
     {
         GameObject objClone = GameObjectPoolManager.GetObj(ShopItemObj);
         if (objClone != null)
         {
-            objClone.transform.parent = transfromObj;
+            objClone.transform.parent = parent;
             objClone.transform.localPosition = Vector3.zero;
             objClone.transform.localRotation = Quaternion.identity;
             objClone.transform.localScale = Vector3.one;
@@ -293,11 +293,11 @@ public class ShopUI : UIWindowBase
     /// </summary>
     void SetShopItemEffect(List<ShopItem> shopItemList)
     {
-        int P1 = ((int)CurrentHight) / ((int)(ItemHight + spece));
-        int P2 = P1 + 5;
+        int firstEffectRow = ((int)CurrentHight) / ((int)(ItemHight + spece));
+        int lastEffectRow = firstEffectRow + 5;
         for (int i = 0; i < shopItemList.Count; i++)
         {
-            if (i >= P1 && i <= P2)
+            if (i >= firstEffectRow && i <= lastEffectRow)
             {
                 shopItemList[i].SetEffetStatue(true);
             }
