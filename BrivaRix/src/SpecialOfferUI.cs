@@ -137,16 +137,16 @@ public class SpecialOfferUI : UIWindowBase
         switch (bannerType)
         {
             case BannerType.BottomBanner:
-                Vector3 topObj = TopObj.transform.localPosition;
-                topObj.y = bannerHeight / 2f;
-                TopObj.transform.localPosition = topObj;
+                Vector3 raisedPosition = TopObj.transform.localPosition;
+                raisedPosition.y = bannerHeight / 2f;
+                TopObj.transform.localPosition = raisedPosition;
                 break;
             case BannerType.TopBanner:
 
-                Vector3 BgObj = TopObj.transform.localPosition;
-                BgObj.y = -bannerHeight / 2f;
+                Vector3 loweredPosition = TopObj.transform.localPosition;
+                loweredPosition.y = -bannerHeight / 2f;
 
-                TopObj.transform.localPosition = BgObj;
+                TopObj.transform.localPosition = loweredPosition;
                 break;
         }
     }

@@ -110,13 +110,13 @@ public class StartUI : UIWindowBase
     /// <summary>
     /// Frame counter: the login state is re-polled about every 51 frames instead of every frame.
     /// </summary>
-    int index = 0;
+    int frameCounter = 0;
     public void Update()
     {
-        index++;
-        if (index > 50)
+        frameCounter++;
+        if (frameCounter > 50)
         {
-            index = 0;
+            frameCounter = 0;
             currentUIData = MonoSingleton<GameViewController>.Instance.GetStartUIData();
             if (currentUIData.IsFBLogin)
             {
@@ -183,14 +183,14 @@ public class StartUI : UIWindowBase
         switch (bannerType)
         {
             case BannerType.BottomBanner:
-                Vector3 topObj = this.topObj.transform.localPosition;
-                topObj.y = -bannerHeight;
-                this.topObj.transform.localPosition = topObj;
+                Vector3 topPosition = this.topObj.transform.localPosition;
+                topPosition.y = -bannerHeight;
+                this.topObj.transform.localPosition = topPosition;
                 break;
             case BannerType.TopBanner:
-                Vector3 bottomObj = this.bottomObj.transform.localPosition;
-                bottomObj.y = 0;
-                this.topObj.transform.localPosition = bottomObj;
+                Vector3 bottomPosition = this.bottomObj.transform.localPosition;
+                bottomPosition.y = 0;
+                this.topObj.transform.localPosition = bottomPosition;
                 break;
         }
     }
