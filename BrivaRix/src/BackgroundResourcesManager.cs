@@ -122,7 +122,7 @@ public class BackgroundResourcesManager : MonoSingleton<BackgroundResourcesManag
             }
         }
 
-        result = (BackgroundType)(lightCountOnLine > darkCountOnLine ? 1 : 0);
+        result = lightCountOnLine > darkCountOnLine ? BackgroundType.Light : BackgroundType.Dark;
 
         return result;
     }
