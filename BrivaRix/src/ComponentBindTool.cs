@@ -49,14 +49,14 @@ public class ComponentBindTool : MonoBehaviour {
     }
 
     public Text GetText(string key) {
-        Text tempImg = null;
+        Text tempText = null;
         ComponentData tempComponent = GetMyComponent(key);
         if (tempComponent != null) {
             if (tempComponent.ComponentType == ComponentType.Text) {
-                tempImg = tempComponent.Text;
+                tempText = tempComponent.Text;
             }
         }
-        return tempImg;
+        return tempText;
     }
 
     //tools
