@@ -51,7 +51,7 @@ public class ExtraUI : UIWindowBase
             uiData.NowCollectNumber = uiData.FullNumber;
         }
         // FullNumber must be non-zero; with the defaults, 10 of 100 gives a fill of 0.1.
-        ProgressImage.fillAmount = (float)uiData.NowCollectNumber / (float)uiData.FullNumber;
+        ProgressImage.fillAmount = (float)uiData.NowCollectNumber / uiData.FullNumber;
         // The total is formatted as a float, so its text follows float formatting rather than int.
         ProgressLabel.text = string.Format("{0}/{1}", uiData.NowCollectNumber, (float)uiData.FullNumber);
         AddGoldNumberLabel.text = "+" + uiData.AddGoldNumber;

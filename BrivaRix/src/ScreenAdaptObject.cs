@@ -20,7 +20,7 @@ public class ScreenAdaptObject : MonoBehaviour {
     void SetScale() {
         // Screen aspect over reference aspect; e.g. a 1080x2340 screen with a 1080x1920 reference
         // gives about 1.22.
-        float scale = (float)Screen.height * (float)tempCanvasScaler.referenceResolution.x / ((float)Screen.width * (float)tempCanvasScaler.referenceResolution.y);
+        float scale = (float)Screen.height * tempCanvasScaler.referenceResolution.x / ((float)Screen.width * tempCanvasScaler.referenceResolution.y);
         // Never shrinks below the reference size, only enlarges to cover taller screens.
         if (scale < 1) {
             scale = 1;

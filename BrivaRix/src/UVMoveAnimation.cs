@@ -36,8 +36,8 @@ public class UVMoveAnimation : MonoBehaviour {
             count = HorizontalNumber * VerticalNumber;
         }
 
-        tempSize.x = 1f / (float)HorizontalNumber;
-        tempSize.y = 1f / (float)VerticalNumber;
+        tempSize.x = 1f / HorizontalNumber;
+        tempSize.y = 1f / VerticalNumber;
 
         TargetRenderer.SetTextureScale("_MainTex", tempSize);
         // Frame 0 is the top-left tile, since texture V runs upward and rows are counted from the
