@@ -81,8 +81,7 @@ public class FacebookLoadingUI : UIWindowBase
     public override void UIInit(IUIData UIData)
     {
         // The cast throws if the caller passes any other IUIData type.
-        FaceBookLoadingUIData uiData = (FaceBookLoadingUIData)UIData;
-        currentUiData = uiData;
+        currentUiData = (FaceBookLoadingUIData)UIData;
         // All panels are hidden first so a reused window does not keep panels from its last use.
         LoadingObj.SetActive(false);
         LoadingStopUIObj.SetActive(false);

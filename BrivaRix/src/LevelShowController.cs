@@ -27,8 +27,7 @@ public class LevelShowController : Singleton<LevelShowController>
     {
         // A missing config file yields an empty string, which deserializes to null and then throws
         // when enumerated.
-        var tempJsonData = JsonConvert.DeserializeObject<Dictionary<int, ChapterConfigInfo>>(GetConfigFile("LabChapter"), tempJsonSerializerSettings);
-        Analysis(tempJsonData);
+        Analysis(JsonConvert.DeserializeObject<Dictionary<int, ChapterConfigInfo>>(GetConfigFile("LabChapter"), tempJsonSerializerSettings));
     }
 
     private string GetConfigFile(string tempName)

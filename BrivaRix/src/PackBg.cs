@@ -30,8 +30,7 @@ public class PackBg : MonoBehaviour
         // Locked backgrounds get no effect object, and only blurred art.
         if (ResourceManager.EffectPool.ContainsKey(bgResouseId)&&!isLock)
         {
-           GameObject effectObj = ResourceManager.EffectPool[bgResouseId];
-           EffectObj = Instantiate(effectObj);
+           EffectObj = Instantiate(ResourceManager.EffectPool[bgResouseId]);
             EffectObj.transform.parent = this.transform;
             EffectObj.SetActive(false);
             EffectObj.transform.localPosition = Vector3.zero;
