@@ -19,7 +19,7 @@ public class LevelSingleAnswerCenterUI : MonoBehaviour
     GridLayoutGroup GridLayoutGroup;
 
     /// <summary>
-    /// Declared but not read in the shown code.
+    /// Declared but never read.
     /// </summary>
     const int AnswerCount = 4;
 
