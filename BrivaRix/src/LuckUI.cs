@@ -41,29 +41,29 @@ public class LuckUI : UIWindowBase
     {
         // The direct cast throws on a different data type, so the null check only catches null
         // data.
-        LuckUIData lulUiData = (LuckUIData)data;
-        if (lulUiData == null)
+        LuckUIData luckUIData = (LuckUIData)data;
+        if (luckUIData == null)
         {
             Debug.LogError(" LuckUIData is Null");
             return;
         }
         // With an award of zero the texts keep their previous values.
-        if (lulUiData.AwardNum!=0)
+        if (luckUIData.AwardNum!=0)
         {
-            AwardNumText.text = lulUiData.AwardNum.ToString();
-            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!",lulUiData.AwardNum);
+            AwardNumText.text = luckUIData.AwardNum.ToString();
+            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!",luckUIData.AwardNum);
         }
-        currentUIData = lulUiData;
+        currentUIData = luckUIData;
     }
 
     public override void UIDataChanged(IUIData data)
     {
         // Unlike UIInit, there is no null check here.
-        LuckUIData lulUiData = (LuckUIData)data;
-        if (lulUiData.AwardNum != 0)
+        LuckUIData luckUIData = (LuckUIData)data;
+        if (luckUIData.AwardNum != 0)
         {
-            AwardNumText.text = lulUiData.AwardNum.ToString();
-            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", lulUiData.AwardNum);
+            AwardNumText.text = luckUIData.AwardNum.ToString();
+            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", luckUIData.AwardNum);
         }
 
     }
