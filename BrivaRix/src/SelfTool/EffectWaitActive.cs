@@ -14,7 +14,7 @@ namespace SelfTool
         public List<WaitCellData> AllCellInfo = new List<WaitCellData>();
 
         private List<PlayCellData> AllPlayCellInfo = new List<PlayCellData>();
-        private Coroutine nowIEnumerator;
+        private Coroutine nowCoroutine;
 
         private WaitForEndOfFrame tempFrame = new WaitForEndOfFrame();
 
@@ -35,13 +35,13 @@ namespace SelfTool
         void OnEnable()
         {
             SetData();
-            if (nowIEnumerator != null)
+            if (nowCoroutine != null)
             {
-                StopCoroutine(nowIEnumerator);
+                StopCoroutine(nowCoroutine);
             }
             if(UseTime)
             {
-                nowIEnumerator = StartCoroutine(PlayArray());
+                nowCoroutine = StartCoroutine(PlayArray());
             }
         }
 
