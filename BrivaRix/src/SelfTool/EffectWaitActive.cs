@@ -114,7 +114,7 @@ namespace SelfTool
             }
         }
 
-        void PlayArray1(int i)
+        void PlayCellAt(int i)
         {
             if (AllPlayCellInfo[i] != null && !AllPlayCellInfo[i].PlayFinish)
             {
