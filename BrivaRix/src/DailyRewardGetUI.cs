@@ -46,8 +46,8 @@ public class DailyRewardGetUI : UIWindowBase
     /// </summary>
     void Start()
     {
-        GameObject _goldCoinFlyEndPos = GameViewController.Instance.CreateEffectObject(endPosition, "Currency_Collected_01");
-        _goldCoinFlyEndPos.SetActive(true);
+        GameObject _goldCoinFlyEndEffect = GameViewController.Instance.CreateEffectObject(endPosition, "Currency_Collected_01");
+        _goldCoinFlyEndEffect.SetActive(true);
         if (null == CloseBtn)
         {
         }
