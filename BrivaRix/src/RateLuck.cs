@@ -98,19 +98,19 @@ public class RateLuck : MonoBehaviour
 
     private void AddRateReward()
     {
-        GameObject temp = new GameObject();
-        temp.transform.position = EffectPanel.position;
+        GameObject flyStartObj = new GameObject();
+        flyStartObj.transform.position = EffectPanel.position;
         // The temporary object marks where the coin flight starts and is destroyed when the
         // flight's callback runs.
-        temp.hideFlags = HideFlags.HideAndDontSave;
+        flyStartObj.hideFlags = HideFlags.HideAndDontSave;
         CoinText.text = GameViewController.Instance.GetItemDB()[ItemIDType.Coin].ToString();
         // The 1.5 second delay lets the box-open effect play before coins fly.
         DOVirtual.DelayedCall(1.5f, () =>
         {
             RefleshCoin();
-            GameViewController.Instance.AddGlod(temp.transform, FlyEndPos, rewardCoinCount, () =>
+            GameViewController.Instance.AddGlod(flyStartObj.transform, FlyEndPos, rewardCoinCount, () =>
             {
-                Destroy(temp);
+                Destroy(flyStartObj);
             });
         });
         
