@@ -16,7 +16,7 @@ public class ExtraUI : UIWindowBase
     public RectTransform MoveTransform;
     public RectTransform CoinTransform;
     public Transform CoinFlyParent;
-    private ExtraUIData tempUIData;
+    private ExtraUIData currentUIData;
     void Start()
     {
 
@@ -32,15 +32,15 @@ public class ExtraUI : UIWindowBase
     /// </summary>
     public override void UIInit(IUIData uiData)
     {
-        tempUIData = (ExtraUIData)uiData;
-        SetUI(tempUIData);
+        currentUIData = (ExtraUIData)uiData;
+        SetUI(currentUIData);
         PlayAnimation();
     }
 
     public override void UIDataChanged(IUIData uiData)
     {
-        tempUIData = (ExtraUIData)uiData;
-        SetUI(tempUIData);
+        currentUIData = (ExtraUIData)uiData;
+        SetUI(currentUIData);
     }
     private void SetUI(ExtraUIData uiData)
     {
@@ -94,11 +94,11 @@ public class ExtraUI : UIWindowBase
         }
         // The flag is cleared after paying out so a second tap before the close cannot collect
         // twice.
-        if (tempUIData != null && tempUIData.OpenCollectButton)
+        if (currentUIData != null && currentUIData.OpenCollectButton)
         {
             PlayViewController.Instance.CollectExtra();
             FlyCoinController.Instance.FlyCoin(CoinFlyParent, PlayViewController.Instance.GetTopTipsUI().GoldTransform, 5);
-            tempUIData.OpenCollectButton = false;
+            currentUIData.OpenCollectButton = false;
             CloseTip();
         }
     }
