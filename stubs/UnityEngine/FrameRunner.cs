@@ -303,8 +303,7 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                object y = top.Current;
-                switch (y)
+                switch (top.Current)
                 {
                     case WaitForSeconds w:
                         r.resumeAt = Now + w.seconds;
