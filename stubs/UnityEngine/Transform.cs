@@ -159,9 +159,9 @@ namespace UnityEngine
             {
                 return;
             }
-            List<Transform> list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+            List<Transform> siblings = parentTransform.children;
+            siblings.Remove(this);
+            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
