@@ -67,8 +67,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             var method = LifeCycle.FindMethod(GetType(), methodName);
-            object result = method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
-            return FrameRunner.StartCoroutine(this, (IEnumerator) result, methodName);
+            return FrameRunner.StartCoroutine(this, (IEnumerator) method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }), methodName);
         }
 
         public void StopCoroutine(Coroutine routine) => FrameRunner.StopCoroutine(this, routine);
