@@ -28,7 +28,7 @@ public class HelpSupportUI : UIWindowBase
                 MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                 // Closing without accepting still sets the flag to true and is reported to
                 // analytics as a "no" answer on page 2.
-                GameViewController.Instance.ISetGdprOpen(true);
+                GameViewController.Instance.SetGdprOpen(true);
                 HiUIManager.Instance.Close();
                 // The first argument is the page number; this window is page 2 of the consent
                 // flow.
@@ -42,7 +42,7 @@ public class HelpSupportUI : UIWindowBase
             {
                 MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                 // Accepting clears the flag so this dialog is treated as answered.
-                GameViewController.Instance.ISetGdprOpen(false);
+                GameViewController.Instance.SetGdprOpen(false);
                 HiUIManager.Instance.Close();
                 GTAController.GTAGDPRPageAnswer(2, true);
             });

@@ -258,19 +258,19 @@ public class StartUI : UIWindowBase
                 LevelBtn.gameObject.SetAct(true);
                 if (MonoSingleton<GameViewController>.Instance.CheckUserIPIsEU() == true)
                 {
-                    MonoSingleton<GameViewController>.Instance.ISetGdprOpen(true);
+                    MonoSingleton<GameViewController>.Instance.SetGdprOpen(true);
                     MonoSingleton<GameViewController>.Instance.Show("YourHelpIsNeededUI");
                     BrivaRix.Analytics.GTAController.GTAGDPRPageShow(1);
                 }
                 else
                 {
-                    MonoSingleton<GameViewController>.Instance.ISetGdprOpen(false, true);
+                    MonoSingleton<GameViewController>.Instance.SetGdprOpen(false, true);
                     Debug.LogWarning("GDPR:HiSDK:IsNotEU Auto Close GDPR！");
                     StartCoroutine(CheckDailyReward());
                 }
             }, () =>
             {
-                MonoSingleton<GameViewController>.Instance.ISetGdprOpen(true);
+                MonoSingleton<GameViewController>.Instance.SetGdprOpen(true);
                 LevelBtn.gameObject.SetAct(true);
                 StartCoroutine(CheckDailyReward());
             });

@@ -24,7 +24,7 @@ public class YourHelpIsNeededUI : UIWindowBase
             {
                 Debug.Log("AcceptBtn");
                 MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
-                GameViewController.Instance.ISetGdprOpen(false);
+                GameViewController.Instance.SetGdprOpen(false);
                 HiUIManager.Instance.Close();
                 GTAController.GTAGDPRPageAnswer(1, true);
             });
@@ -35,7 +35,7 @@ public class YourHelpIsNeededUI : UIWindowBase
             {
                 Debug.Log("NoSupportBtn");
                 MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
-                GameViewController.Instance.ISetGdprOpen(true);
+                GameViewController.Instance.SetGdprOpen(true);
                 // This window stays open under page 2; only Accept closes it.
                 GameViewController.Instance.Show("HelpSupportUI");
                 // The page 2 show event is sent before the page 1 answer event.

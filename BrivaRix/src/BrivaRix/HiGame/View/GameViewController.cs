@@ -582,7 +582,7 @@ namespace BrivaRix.HiGame.View
             return false;
         }
 
-        public void ISetGdprOpen(bool isOpenGDPR, bool isSetGDPR = true)
+        public void SetGdprOpen(bool isOpenGDPR, bool isSetGDPR = true)
         {
             gameController.SetGdprOpen(isOpenGDPR, isSetGDPR);
         }
