@@ -1,4 +1,4 @@
-// Stand-in for Unity's other value types (Quaternion, Color, Color32, Rect, AnimationCurve, Keyframe) and the
+// Stand-in for Unity's other value types (Quaternion, Color, Rect, AnimationCurve, Keyframe) and the
 // serialization attributes: plain data and math.
 using System;
 using System.Collections.Generic;
